@@ -256,7 +256,7 @@ namespace Cad.JalneRel {
       if ( !Matrix4.Decompose( _matrix, scale, trans, rot, scaleOri ) ) {
         return;
       }
-      Scale( 1 / scale.x, 1 / scale.y, 1 / scale.z );
+      PreScale( 1 / scale.x, 1 / scale.y, 1 / scale.z );
     }
 
 

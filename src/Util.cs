@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.Linq;
 using System.Runtime.CompilerServices;
-using Cad.JalneRel.Curves;
 using Cad.JalneRel.Interpolation;
 
 namespace Cad.JalneRel
@@ -741,12 +740,12 @@ namespace Cad.JalneRel
             {
                 // A failed plain parse is logged and the text is then tried as an expression, so
                 // every expression input writes a log entry.
-                PrilaZo.Logging.Log(null, ex);
+                CyUtil.Logging.Log(null, ex);
             }
 
             double result = TextCalculator.Calculate(numericString, out TextCalculatorResult status);
 
-            if (status == TextCalculatorResult.NoError)
+            if (status == TextCalculatorResult.Ok)
             {
                 return result;
             }

@@ -8,7 +8,7 @@ namespace Cad.JalneRel.Collections {
     // Provides methods to search, sort, and manipulate lists.
     //
     [Serializable]
-    public class BBox3List : IBBox3List , ICloneable {
+    public class BBox3List : IBBox3List , IBBox3Collection , System.Collections.IList , System.Collections.ICollection , System.Collections.IEnumerable , ICloneable {
         [NineRays.Obfuscator.NotObfuscate]
         private readonly Data _data;
 

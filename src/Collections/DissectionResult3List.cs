@@ -13,7 +13,7 @@ namespace Cad.JalneRel.Collections {
 	/// </summary>
 	[Serializable]
 	[NineRays.Obfuscator.NotObfuscate]
-	public class DissectionResult3List : IDissectionResult3List {
+	public class DissectionResult3List : IDissectionResult3List, IList, ICollection, IEnumerable {
 		[NineRays.Obfuscator.NotObfuscate]
 		private readonly ListStorage _data;
 

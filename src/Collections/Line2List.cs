@@ -14,7 +14,7 @@ namespace Cad.JalneRel.Collections
 	/// </summary>
 
 	[Serializable]
-    public class Line2List : ILine2List
+    public class Line2List : ILine2List, System.Collections.IList, System.Collections.ICollection, System.Collections.IEnumerable
     {
         #region Class Data
 
@@ -103,7 +103,7 @@ namespace Cad.JalneRel.Collections
         #region Class LineEnumerator
 
         [Serializable]
-        private sealed class LineEnumerator : ILine2Enumerator
+        private sealed class LineEnumerator : ILine2Enumerator, System.Collections.IEnumerator
         {
             private readonly Data _data;
             /// <summary>
@@ -669,7 +669,7 @@ namespace Cad.JalneRel.Collections
 
         System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
         {
-            return GetEnumerator();
+            return (System.Collections.IEnumerator)GetEnumerator();
         }
 
         public int IndexOf(Line2 value)

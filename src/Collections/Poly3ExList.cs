@@ -1,6 +1,6 @@
 using Cad.JalneRel.Geo3D;
 using Cad.JalneRel.Geo2D;
-using Cad.Util;
+using static Cad.JalneRel.Util;
 using NineRays.Obfuscator;
 using System;
 using System.Collections;

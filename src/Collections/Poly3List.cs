@@ -1,10 +1,10 @@
 using System;
 using System.Collections;
-using Cad.PrilaZo;
+using Cad.CyUtil;
 
 namespace Cad.JalneRel.Collections {
   [Serializable]
-  public class Poly3List : IPoly3List, ICloneable {
+  public class Poly3List : IPoly3List, IList, ICollection, IEnumerable, ICloneable {
     [NineRays.Obfuscator.NotObfuscate]
     private readonly Data _data;
     [NonSerialized]
@@ -628,7 +628,7 @@ namespace Cad.JalneRel.Collections {
       }
     }
     [Serializable]
-    private sealed class Poly3ListEnumerator : IPoly3Enumerator {
+    private sealed class Poly3ListEnumerator : IPoly3Enumerator, IEnumerator {
       private readonly Data  _data;
       private int     _version;
       private int     _index;

@@ -9,7 +9,7 @@ namespace Cad.JalneRel.Collections
 {
   /// <summary>Implements a collection of <see cref="Rect2"/> objects.</summary>
   [Serializable]
-  public class Rect2List : IRect2List, ICloneable 
+  public class Rect2List : IRect2List, IList, ICollection, IEnumerable, ICloneable
   {
 
     /// <summary>Initializes a new instance of the <see cref="Rect2List"/> class.</summary>

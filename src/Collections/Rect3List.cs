@@ -11,7 +11,7 @@ namespace Cad.JalneRel.Collections
   /// Provides methods to search, sort, and manipulate lists.
   /// </summary>   
   [Serializable]
-  public class Rect3List : IRect3List, ICloneable
+  public class Rect3List : IRect3List, IList, ICollection, IEnumerable, ICloneable
   {
     [NotObfuscate]
     private readonly Data _data;

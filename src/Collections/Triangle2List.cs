@@ -5,7 +5,7 @@ using NineRays.Obfuscator;
 namespace Cad.JalneRel.Collections
 {
     [Serializable]
-    public class Triangle2List : ITriangle2List
+    public class Triangle2List : ITriangle2List, IList, ICollection, IEnumerable
     {
         [NotObfuscate]
         private readonly Data _data;
@@ -630,7 +630,7 @@ namespace Cad.JalneRel.Collections
         }
 
         [Serializable]
-        private sealed class Triangle2ListEnumerator : ITriangle2Enumerator
+        private sealed class Triangle2ListEnumerator : ITriangle2Enumerator, IEnumerator
         {
             private readonly Data _data;
             private int _version;

@@ -1,6 +1,6 @@
 using System;
 using Cad.JalneRel.Collections;
-using Cad.PrilaZo;
+using Cad.CyUtil;
 
 namespace Cad.JalneRel.Geo2D
 {

@@ -1,5 +1,5 @@
 using System;
-using Cad.PrilaZo;
+using Cad.CyUtil;
 using Cad.JalneRel.Collections;
 using Cad.JalneRel.Geo3D;
 

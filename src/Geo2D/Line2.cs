@@ -383,9 +383,9 @@ public class Line2 : IGeo2D, ITransformable, ICloneable, ISerializable
 			double dx = EndPoint.x - StartPoint.x;
 			double dy = EndPoint.y - StartPoint.y;
 
-			// A degenerate line, shorter than EpsLength on both axes, reports angle 0 rather than
+			// A degenerate line, shorter than GeoEps2D on both axes, reports angle 0 rather than
 			// the Atan2 of noise.
-			if ((Util.Abs(dx) < Util.EpsLength) && (Util.Abs(dy) < Util.EpsLength))
+			if ((Util.Abs(dx) < Util.GeoEps2D) && (Util.Abs(dy) < Util.GeoEps2D))
 			{
 				return 0.0;
 			}
@@ -407,18 +407,18 @@ public class Line2 : IGeo2D, ITransformable, ICloneable, ISerializable
 
 			double angle = 0.0;
 
-			// The checks use signed dx <= EpsLength, so a strongly negative dx also sets ±PI/2
-			// here. The Atan2 branch below overrides that whenever |dx| exceeds EpsLength.
-			if ((dx <= Util.EpsLength) && (dy > 0.0))
+			// The checks use signed dx <= GeoEps2D, so a strongly negative dx also sets ±PI/2
+			// here. The Atan2 branch below overrides that whenever |dx| exceeds GeoEps2D.
+			if ((dx <= Util.GeoEps2D) && (dy > 0.0))
 			{
 				angle = Math.PI / 2.0;
 			}
-			if ((dx <= Util.EpsLength) && (dy < 0.0))
+			if ((dx <= Util.GeoEps2D) && (dy < 0.0))
 			{
 				angle = - Math.PI / 2.0;
 			}
 
-			if (Util.Abs(dx) > Util.EpsLength)
+			if (Util.Abs(dx) > Util.GeoEps2D)
 			{
 				angle = Math.Atan2(dy,dx);
 			}
@@ -451,13 +451,13 @@ public class Line2 : IGeo2D, ITransformable, ICloneable, ISerializable
 		get
 		{
 			// if the line is near zero
-			if (this.Length < Util.EpsLength)
+			if (this.Length < Util.GeoEps2D)
 			{
 				return 0.0;
 			}
 
 			// if x1 == x2
-			if (Util.Abs(EndPoint.x - StartPoint.x) < Util.EpsLength)
+			if (Util.Abs(EndPoint.x - StartPoint.x) < Util.GeoEps2D)
 			{
 				// (maximum is not a correct solution)
 				return double.MaxValue;
@@ -487,7 +487,7 @@ public class Line2 : IGeo2D, ITransformable, ICloneable, ISerializable
 	/// </summary>
 	public IntersectLineResult IntersectLine(Line2 e2, Vector2 result)
 	{
-		return IntersectLine(e2,Util.EpsLength,result);
+		return IntersectLine(e2,Util.GeoEps2D,result);
 	}
 
 	/// <summary>
@@ -496,7 +496,7 @@ public class Line2 : IGeo2D, ITransformable, ICloneable, ISerializable
 	/// </summary>
 	public IntersectLineResult IntersectLineOnBothSegments(Line2 e2, Vector2 result)
 	{
-		return IntersectLine(e2,Util.EpsLength,result);
+		return IntersectLine(e2,Util.GeoEps2D,result);
 	}
 
 	/// <summary>
@@ -629,7 +629,7 @@ public class Line2 : IGeo2D, ITransformable, ICloneable, ISerializable
 
 		// A zero-length line is treated as a point, so the distance is the Euclidean distance to
 		// StartPoint.
-		if (Util.Abs(vx) < Util.EpsLength && Util.Abs(vy) < Util.EpsLength)	//if the line is a point
+		if (Util.Abs(vx) < Util.GeoEps2D && Util.Abs(vy) < Util.GeoEps2D)	//if the line is a point
 		{
 			return Util.Sqrt(wx*wx + wy*wy);
 		}
@@ -697,7 +697,7 @@ public class Line2 : IGeo2D, ITransformable, ICloneable, ISerializable
 
 		// A zero-length line has no normal, so result becomes a copy of this line, including its
 		// tag.
-		if (length < Util.EpsLength)
+		if (length < Util.GeoEps2D)
 		{
 			result.CopyValuesFrom(this);
 			return;
@@ -726,13 +726,13 @@ public class Line2 : IGeo2D, ITransformable, ICloneable, ISerializable
 	public Vector2 CreateCollinearPoint(double distFromP1)
 	{
 		double length = this.Length;
-		if (length < Util.EpsLength)
+		if (length < Util.GeoEps2D)
 		{
 			throw new InvalidOperationException("'Line2' object has zero length.");
 		}
 
 		// A near-zero distance returns a copy of StartPoint, skipping the arithmetic.
-		if (Util.Abs(distFromP1) > Util.EpsLength)
+		if (Util.Abs(distFromP1) > Util.GeoEps2D)
 		{
 			double dx = distFromP1*(EndPoint.x - StartPoint.x)/length;
 			double dy = distFromP1*(EndPoint.y - StartPoint.y)/length;
@@ -781,7 +781,7 @@ public class Line2 : IGeo2D, ITransformable, ICloneable, ISerializable
 	public Vector2 CreateCollinearPointEx(double u)
 	{
 		double length = this.Length;
-		if (length < Util.EpsLength)
+		if (length < Util.GeoEps2D)
 		{
 			throw new InvalidOperationException("'Line2' object has zero length.");
 		}
@@ -832,7 +832,7 @@ public class Line2 : IGeo2D, ITransformable, ICloneable, ISerializable
 
 		// The squared length is compared with the squared epsilon, so the check matches a length
 		// below EpsLength.
-		if (k < Util.EpsLength*Util.EpsLength)
+		if (k < Util.GeoEps2D*Util.GeoEps2D)
 		{
 			throw new InvalidOperationException("'Line2' object has zero length.");
 		}
@@ -902,7 +902,7 @@ public class Line2 : IGeo2D, ITransformable, ICloneable, ISerializable
 		Line2 tempLine = new Line2(this);
 		// The extension by 1e+5 at each end approximates the infinite line, so the first check is
 		// collinearity. A zero-length line is not extended.
-		if (tempLine.Length > Util.EpsLength)
+		if (tempLine.Length > Util.GeoEps2D)
 		{
 			tempLine.Extend(1e+5,1e+5);
 		}
@@ -955,7 +955,7 @@ public class Line2 : IGeo2D, ITransformable, ICloneable, ISerializable
 	/// <returns>True if the point lies on the line segment; otherwise false.</returns>
 	public bool OnLineSegment(Vector2 point)
 	{
-		return OnLineSegment(point, Util.EpsLength);
+		return OnLineSegment(point, Util.GeoEps2D);
 	}
 
 	/// <summary>
@@ -1105,7 +1105,7 @@ public class Line2 : IGeo2D, ITransformable, ICloneable, ISerializable
 	/// <returns>The location of the point relative to the 'Line2' object.</returns>
 	public Util.VectorSide GetLocation(Vector2 point)
 	{
-		return GetLocation(point,Util.EpsLength);
+		return GetLocation(point,Util.GeoEps2D);
 	}
 
 	/// <summary>
@@ -1162,12 +1162,12 @@ public class Line2 : IGeo2D, ITransformable, ICloneable, ISerializable
 	{
 		if (ignoreDirection)
 		{
-			return (( this.StartPoint.NearEqual(line.StartPoint,Util.EpsLength) && this.EndPoint.NearEqual(line.EndPoint,Util.EpsLength) ) ||
-				    ( this.StartPoint.NearEqual(line.EndPoint,Util.EpsLength) && this.EndPoint.NearEqual(line.StartPoint,Util.EpsLength) ));
+			return (( this.StartPoint.NearEqual(line.StartPoint,Util.GeoEps2D) && this.EndPoint.NearEqual(line.EndPoint,Util.GeoEps2D) ) ||
+				    ( this.StartPoint.NearEqual(line.EndPoint,Util.GeoEps2D) && this.EndPoint.NearEqual(line.StartPoint,Util.GeoEps2D) ));
 		}
 		else
 		{
-			return (this.StartPoint.NearEqual(line.StartPoint,Util.EpsLength) && this.EndPoint.NearEqual(line.EndPoint,Util.EpsLength));
+			return (this.StartPoint.NearEqual(line.StartPoint,Util.GeoEps2D) && this.EndPoint.NearEqual(line.EndPoint,Util.GeoEps2D));
 		}
 	}
 

@@ -107,13 +107,13 @@ public class LinePix
 	{
 		double abs = StartPoint.X - EndPoint.X;
 
-		if (Util.Abs(abs) > Util.EpsLength)
+		if (Util.Abs(abs) > Util.GeoEps2D)
 		{
 			return ( (double)(point.X - EndPoint.X) / abs );
 		}
 
 		abs = StartPoint.Y - EndPoint.Y;
-		if (Util.Abs(abs) > Util.EpsLength)
+		if (Util.Abs(abs) > Util.GeoEps2D)
 		{
 			return ( (double)(point.Y - EndPoint.Y) / abs );
 		}

@@ -1,7 +1,7 @@
 using System;
 using System.Runtime.Serialization;
 using Cad.JalneRel.Collections;
-using Cad.PrilaZo;
+using Cad.CyUtil;
 
 namespace Cad.JalneRel.Geo2D
 {

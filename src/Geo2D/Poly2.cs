@@ -1932,9 +1932,9 @@ namespace Cad.JalneRel.Geo2D
 			{
 				foreach (Vector2 pnt in this.points)
 				{
-					// Solves Normal·p = D for the coordinate along the chosen axis. The plane
+					// Solves Normal·p + D = 0 for the coordinate along the chosen axis. The plane
 					// normal must have a nonzero component on that axis.
-					double x = ((plane.Normal.y * pnt.x) + (plane.Normal.z * pnt.y) - plane.D) / -plane.Normal.x;
+					double x = ((plane.Normal.y * pnt.x) + (plane.Normal.z * pnt.y) + plane.D) / -plane.Normal.x;
 					// For XAxis the 2D x and y become the 3D y and z. For YAxis they become the 3D
 					// x and z.
 					poly.Points.Add( new Vector3(x, pnt.x, pnt.y) );
@@ -1944,7 +1944,7 @@ namespace Cad.JalneRel.Geo2D
 			{
 				foreach (Vector2 pnt in this.points)
 				{
-					double y = ((plane.Normal.x * pnt.x) + (plane.Normal.z * pnt.y) - plane.D) / -plane.Normal.y;
+					double y = ((plane.Normal.x * pnt.x) + (plane.Normal.z * pnt.y) + plane.D) / -plane.Normal.y;
 					poly.Points.Add( new Vector3(pnt.x, y, pnt.y) );
 				}
 			}
@@ -1952,7 +1952,7 @@ namespace Cad.JalneRel.Geo2D
 			{
 				foreach (Vector2 pnt in this.points)
 				{
-					double z = ((plane.Normal.x * pnt.x) + (plane.Normal.y * pnt.y) - plane.D) / -plane.Normal.z;
+					double z = ((plane.Normal.x * pnt.x) + (plane.Normal.y * pnt.y) + plane.D) / -plane.Normal.z;
 					poly.Points.Add( new Vector3(pnt.x, pnt.y, z) );
 				}
 			}
@@ -2694,10 +2694,10 @@ namespace Cad.JalneRel.Geo2D
 			// extreme vertex on that side.
 			if (!this.IsPointInside(v2, true, true))
 			{
-				var cross_min_x = this.GetPointMin(Cad.CyUtil.Util.AxisType.XAxis);
-				var cross_min_y = this.GetPointMin(Cad.CyUtil.Util.AxisType.YAxis);
-				var cross_max_x = this.GetPointMax(Cad.CyUtil.Util.AxisType.XAxis);
-				var cross_max_y = this.GetPointMax(Cad.CyUtil.Util.AxisType.YAxis);
+				var cross_min_x = this.GetPointMin(Util.AxisType.XAxis);
+				var cross_min_y = this.GetPointMin(Util.AxisType.YAxis);
+				var cross_max_x = this.GetPointMax(Util.AxisType.XAxis);
+				var cross_max_y = this.GetPointMax(Util.AxisType.YAxis);
 
 				if (Math.Abs(v2.x - bbox.min.x) < Poly2.EpsilonPhi)
 				{

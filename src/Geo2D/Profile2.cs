@@ -1,6 +1,6 @@
 using System;
 using System.Runtime.Serialization;
-using Cad.PrilaZo;
+using Cad.CyUtil;
 using Cad.JalneRel.Geo3D;
 
 namespace Cad.JalneRel.Geo2D

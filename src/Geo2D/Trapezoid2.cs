@@ -27,7 +27,7 @@ namespace Cad.JalneRel.Geo2D
       /// <param name="p2">The p2.</param>
       /// <param name="p3">The p3.</param>
       /// <param name="p4">The p4.</param>
-      /// <exception cref="Cad.PrilaZo.BaseArgumentNullException">
+      /// <exception cref="Cad.CyUtil.BaseArgumentNullException">
       /// </exception>
       public Trapezoid2( Vector2 p1, Vector2 p2, Vector2 p3, Vector2 p4)
          : base ( p1, p2, p3, p4)
@@ -38,7 +38,7 @@ namespace Cad.JalneRel.Geo2D
       /// Initializes a new instance of the <see cref="Trapezoid2"/> class.
       /// </summary>
       /// <param name="poly">The poly.</param>
-      /// <exception cref="Cad.PrilaZo.BaseArgumentNullException">
+      /// <exception cref="Cad.CyUtil.BaseArgumentNullException">
       /// </exception>
       public Trapezoid2( Poly2 poly) : base(poly)
       {
@@ -48,7 +48,7 @@ namespace Cad.JalneRel.Geo2D
       /// copy constructor.
       /// </summary>
       /// <param name="t2">Input trapezoid.</param>
-      /// <exception cref="Cad.PrilaZo.BaseArgumentNullException">
+      /// <exception cref="Cad.CyUtil.BaseArgumentNullException">
       /// </exception>
       public Trapezoid2(Trapezoid2 t2) : base(t2)
       {
@@ -101,7 +101,7 @@ namespace Cad.JalneRel.Geo2D
             }
             catch(System.SystemException svException)
             {
-               Cad.PrilaZo.Logging.Log( this, "IsValid", svException.Message, Cad.PrilaZo.LoggingType.Error);
+               Cad.CyUtil.Logging.Log( this, "IsValid", svException.Message, Cad.CyUtil.LoggingType.Error);
                return false;
             }
       
@@ -128,11 +128,11 @@ namespace Cad.JalneRel.Geo2D
       /// </summary>
       /// <param name="firstFound">true: first found, false: second found.</param>
       /// <param name="edgeCopy">edge where to copy the results to.</param>
-      /// <exception cref="Cad.PrilaZo.BaseArgumentNullException"></exception>
+      /// <exception cref="Cad.CyUtil.BaseArgumentNullException"></exception>
       public void GetParallelEdge( bool firstFound, Line2 edgeCopy)
       {
          if ( edgeCopy == null)
-            throw new Cad.PrilaZo.BaseArgumentNullException("edgeCopy");
+            throw new Cad.CyUtil.BaseArgumentNullException("edgeCopy");
 
          // The destination is reset first so that a quadrangle without parallel edges leaves it at
          // zero instead of keeping stale values.

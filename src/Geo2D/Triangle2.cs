@@ -33,13 +33,13 @@ namespace Cad.JalneRel.Geo2D
       public Triangle2(Vector2 p1, Vector2 p2, Vector2 p3)
       {
          if ( p1 == null)
-            throw new Cad.PrilaZo.BaseArgumentNullException( "p1", "trying to initialize a 'Triangle2' object");
+            throw new Cad.CyUtil.BaseArgumentNullException( "p1", "trying to initialize a 'Triangle2' object");
 
          if ( p2 == null)
-            throw new Cad.PrilaZo.BaseArgumentNullException( "p2", "trying to initialize a 'Triangle2' object");
+            throw new Cad.CyUtil.BaseArgumentNullException( "p2", "trying to initialize a 'Triangle2' object");
 
          if ( p3 == null)
-            throw new Cad.PrilaZo.BaseArgumentNullException( "p3", "trying to initialize a 'Triangle2' object");
+            throw new Cad.CyUtil.BaseArgumentNullException( "p3", "trying to initialize a 'Triangle2' object");
 
          // Points are cloned, so later changes to the caller's vectors do not move this triangle.
          this.p1 = (Vector2)p1.Clone();
@@ -51,16 +51,16 @@ namespace Cad.JalneRel.Geo2D
       /// Initializes a new instance of the <see cref="Triangle2"/> class.
       /// </summary>
       /// <param name="poly">The poly.</param>
-      /// <exception cref="Cad.PrilaZo.BaseInvalidOperationException">Expecting a closed three-point-polygon to initialize a triangle.</exception>
+      /// <exception cref="Cad.CyUtil.BaseInvalidOperationException">Expecting a closed three-point-polygon to initialize a triangle.</exception>
       public Triangle2( Poly2 poly)
       {
          if (poly == null)
-            throw new Cad.PrilaZo.BaseArgumentNullException( "poly");
+            throw new Cad.CyUtil.BaseArgumentNullException( "poly");
 
          // Only a closed polygon with exactly three points is accepted; an open one or any other
          // count throws.
          if ( !poly.Closed || poly.PointCount != 3)
-            throw new Cad.PrilaZo.BaseInvalidOperationException( "Expecting a closed three-point-polygon to initialize a triangle.");
+            throw new Cad.CyUtil.BaseInvalidOperationException( "Expecting a closed three-point-polygon to initialize a triangle.");
 
          this.p1 = poly.Points[ 0].Clone() as Vector2;
          this.p2 = poly.Points[ 1].Clone() as Vector2;
@@ -75,7 +75,7 @@ namespace Cad.JalneRel.Geo2D
       public Triangle2(Triangle2 triangle2)
       {
          if ( triangle2 == null)
-            throw new Cad.PrilaZo.BaseArgumentNullException( "triangle2", "trying to initialize a 'Triangle2' object");
+            throw new Cad.CyUtil.BaseArgumentNullException( "triangle2", "trying to initialize a 'Triangle2' object");
 
          this.p1 = (Vector2)triangle2.p1.Clone();
          this.p2 = (Vector2)triangle2.p2.Clone();
@@ -210,11 +210,11 @@ namespace Cad.JalneRel.Geo2D
       /// Copies the value of one object to another.
       /// </summary>
       /// <param name="destination">Destination object which will get the values from this method.</param>
-      /// <exception cref="Cad.PrilaZo.BaseArgumentNullException">If the destination is null.</exception>
+      /// <exception cref="Cad.CyUtil.BaseArgumentNullException">If the destination is null.</exception>
       public void CopyValuesTo(IGeo2D destination)
       {
          if (destination == null)
-            throw new Cad.PrilaZo.BaseArgumentNullException(  "destination");
+            throw new Cad.CyUtil.BaseArgumentNullException(  "destination");
 
          // check if the same object
          if ( destination == (IGeo2D)this)
@@ -224,7 +224,7 @@ namespace Cad.JalneRel.Geo2D
          // exception.
          Triangle2 s = destination as Triangle2;
          if (s == null)
-            throw new Cad.PrilaZo.BaseArgumentNullException( "destination", "Parameter has not the type 'Triangle2'.");
+            throw new Cad.CyUtil.BaseArgumentNullException( "destination", "Parameter has not the type 'Triangle2'.");
 
          // copy points
          p1.CopyValuesTo( s.p1);
@@ -237,11 +237,11 @@ namespace Cad.JalneRel.Geo2D
       /// Copies the values from the source.
       /// </summary>
       /// <param name="source">Source object of which the values are copied from.</param>
-      /// <exception cref="Cad.PrilaZo.BaseArgumentNullException">If the source is null.</exception>
+      /// <exception cref="Cad.CyUtil.BaseArgumentNullException">If the source is null.</exception>
       public void CopyValuesFrom(IGeo2D source)
       {
          if (source == null)
-            throw new Cad.PrilaZo.BaseArgumentNullException( "source");
+            throw new Cad.CyUtil.BaseArgumentNullException( "source");
 
          if (source == (IGeo2D)this)
             return;
@@ -348,7 +348,7 @@ namespace Cad.JalneRel.Geo2D
             }
             catch(System.SystemException svException)
             {
-               Cad.PrilaZo.Logging.Log( this, "IsValid", svException.Message, Cad.PrilaZo.LoggingType.Error);
+               Cad.CyUtil.Logging.Log( this, "IsValid", svException.Message, Cad.CyUtil.LoggingType.Error);
                return false;
             }
 

@@ -29,7 +29,7 @@ namespace Cad.JalneRel.Geo2D
       public Tristrip2( Vector2List points)
       {
          if (points == null)
-            throw new Cad.PrilaZo.BaseArgumentNullException("points");
+            throw new Cad.CyUtil.BaseArgumentNullException("points");
 
          // The list is copied so the strip does not share the caller's list object.
          this.points = points.Copy();
@@ -42,7 +42,7 @@ namespace Cad.JalneRel.Geo2D
       public Tristrip2( Tristrip2 tristrip)
       {
          if (tristrip == null)
-            throw new Cad.PrilaZo.BaseArgumentNullException("tristrip");
+            throw new Cad.CyUtil.BaseArgumentNullException("tristrip");
 
          this.points = tristrip.points.Copy();
       }
@@ -173,7 +173,7 @@ namespace Cad.JalneRel.Geo2D
       public void CopyValuesTo(IGeo2D destination)
       {
          if ( destination == null)
-            throw new Cad.PrilaZo.BaseArgumentNullException( "destination");
+            throw new Cad.CyUtil.BaseArgumentNullException( "destination");
 
          // check if the same object
          if ( destination == (IGeo2D)this)
@@ -181,7 +181,7 @@ namespace Cad.JalneRel.Geo2D
 
          Tristrip2 s = destination as Tristrip2;
          if ( s == null)
-            throw new Cad.PrilaZo.BaseArgumentNullException( "destination", "Parameter has not the type 'Tristrip2'.");
+            throw new Cad.CyUtil.BaseArgumentNullException( "destination", "Parameter has not the type 'Tristrip2'.");
 
          // When counts match, the destination's existing vertex objects are reused so references
          // into its list stay valid; otherwise its whole list is replaced with a copy.
@@ -208,7 +208,7 @@ namespace Cad.JalneRel.Geo2D
       public void CopyValuesFrom(IGeo2D source)
       {
          if (source == null)
-            throw new Cad.PrilaZo.BaseArgumentNullException( "source");
+            throw new Cad.CyUtil.BaseArgumentNullException( "source");
 
          // check if the same object
          if ( source == (IGeo2D)this)
@@ -316,11 +316,11 @@ namespace Cad.JalneRel.Geo2D
       private void CheckIndex( int index)
       {
          if ( index < 0)
-            throw new Cad.PrilaZo.BaseArgumentOutOfRangeException( "index", index, "Argument must not be negative.");
+            throw new Cad.CyUtil.BaseArgumentOutOfRangeException( "index", index, "Argument must not be negative.");
 
          // Valid indices run from 0 to PointCount - 1.
          if ( index >= this.PointCount)
-            throw new Cad.PrilaZo.BaseArgumentOutOfRangeException( "index", index, "Argument must not exceed PointCount.");
+            throw new Cad.CyUtil.BaseArgumentOutOfRangeException( "index", index, "Argument must not exceed PointCount.");
       }
 
       #endregion Indexing

@@ -1,7 +1,7 @@
 using System;
 using System.Runtime.Serialization;
 using System.Windows.Forms;
-using Cad.PrilaZo;
+using Cad.CyUtil;
 using Cad.JalneRel.Geo2D;
 
 namespace Cad.JalneRel.Geo3D {

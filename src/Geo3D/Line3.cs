@@ -297,7 +297,7 @@ namespace Cad.JalneRel.Geo3D
 				double dy = p2.y - p1.y;
 
 				// Start and end point are equal in the xy-plane.
-				if (Util.Abs(dx) < Util.DoublePrecision && Util.Abs(dy) < Util.DoublePrecision)
+				if (Util.Abs(dx) < Util.EpsDefault && Util.Abs(dy) < Util.EpsDefault)
 					return 0.0;
 				// Result is in the range -PI..PI, e.g. a line from (0,0) to (-1,-1) gives -3PI/4.
 				return Util.Atan2(dy, dx);
@@ -316,16 +316,16 @@ namespace Cad.JalneRel.Geo3D
 				double ang = 0.0;
 				// These tests compare dx without Abs, so any negative dx also enters them; the
 				// Atan2 step below then replaces the value whenever |dx| is above the precision.
-				if (dx <= Util.DoublePrecision && dy > 0)
+				if (dx <= Util.EpsDefault && dy > 0)
 					ang = Util.HalfPI;
-				if (dx <= Util.DoublePrecision && dy < 0)
+				if (dx <= Util.EpsDefault && dy < 0)
 					ang = -Util.HalfPI;
-				if (Util.Abs(dx) > Util.DoublePrecision)
+				if (Util.Abs(dx) > Util.EpsDefault)
 					ang = Util.Atan2(dy, dx);
 				// Negative angles are shifted by 2PI so the result lies in 0..2PI, e.g. -PI/2
 				// becomes 3PI/2.
 				if (dy < 0.0)
-					ang = Util.TWO_PI + ang;
+					ang = Util.TwoPI + ang;
 				return ang;
 			}
 		}
@@ -349,12 +349,12 @@ namespace Cad.JalneRel.Geo3D
 			get
 			{
 				// A line of near zero length returns 0 instead of dividing 0 by 0.
-				if (Length < Util.DoublePrecision)
+				if (Length < Util.EpsDefault)
 					return 0.0;
 
 				// A vertical line in the xy-plane reports double.MaxValue in place of an infinite
 				// slope, whichever way y runs.
-				if (Util.Abs(p2.x - p1.x) < Util.DoublePrecision)
+				if (Util.Abs(p2.x - p1.x) < Util.EpsDefault)
 					return double.MaxValue;
 
 				return (p2.y - p1.y) / (p2.x - p1.x);
@@ -428,8 +428,8 @@ namespace Cad.JalneRel.Geo3D
 			double c = transformedPoint.x - cpLine.p1.x;
 			double d = transformedPoint.y - cpLine.p1.y;
 
-			if (Util.Abs(a) < Util.DoublePrecision &&
-				Util.Abs(b) < Util.DoublePrecision)
+			if (Util.Abs(a) < Util.EpsDefault &&
+				Util.Abs(b) < Util.EpsDefault)
 				return Util.Sqrt(c * c + d * d);
 
 			// The 2D cross product over the line length gives a signed distance: the sign shows
@@ -532,7 +532,7 @@ namespace Cad.JalneRel.Geo3D
 			double length = Util.Sqrt(xrange * xrange + yrange * yrange);
 			// A line with no extent in the xy-plane has no defined normal there, so the result
 			// gets a plain copy and a warning is logged.
-			if (length < Util.DoublePrecision)
+			if (length < Util.EpsDefault)
 			{
 				Logging.Log(this, "CreateParallel", "'Line3' object has zero length.", LoggingType.Warning);
 				result.CopyValuesFrom(this);
@@ -598,12 +598,12 @@ namespace Cad.JalneRel.Geo3D
 		public Vector3 CreateCollinearPoint(double distFromP1)
 		{
 			double h = this.Length;
-			if (h < Util.DoublePrecision)
+			if (h < Util.EpsDefault)
 				throw new InvalidOperationException("'Line3' object has zero length.");
 
 			// A distance of near zero returns a copy of p1 directly, which avoids small rounding
 			// offsets.
-			if (Util.Abs(distFromP1) > Util.DoublePrecision)
+			if (Util.Abs(distFromP1) > Util.EpsDefault)
 			{
 				// Each coordinate moves in proportion to the unit direction, e.g. a line
 				// (0,0,0)-(0,0,4) with distance 2 gives (0,0,2); negative distances lie before p1.
@@ -633,7 +633,7 @@ namespace Cad.JalneRel.Geo3D
 		public Vector3 CreateCollinearPointEx(double u)
 		{
 			double d = this.Length;
-			if (d < Util.DoublePrecision)
+			if (d < Util.EpsDefault)
 				throw new InvalidOperationException("'Line3' object has zero length.");
 
 			// u is scaled by the length, e.g. u=0.5 on a line of length 8 gives a point 4 from p1.
@@ -754,7 +754,7 @@ namespace Cad.JalneRel.Geo3D
 			}
 
 			// Line is perpendicular to the plane with no extent or its start and end points are the same.
-			if (Util.Abs(a) < Util.DoublePrecision && Util.Abs(b) < Util.DoublePrecision)
+			if (Util.Abs(a) < Util.EpsDefault && Util.Abs(b) < Util.EpsDefault)
 				return 0.0;
 
 			// Else: return angle.
@@ -768,7 +768,7 @@ namespace Cad.JalneRel.Geo3D
 		/// <returns>The projected point.</returns>
 		public Vector3 Project(Vector3 point)
 		{
-			return Project(point, Util.DoublePrecision);
+			return Project(point, Util.EpsDefault);
 		}
 
 		/// <summary>
@@ -884,7 +884,7 @@ namespace Cad.JalneRel.Geo3D
 		/// <returns>True, if the point is on the line. Otherwise false.</returns>
 		public bool OnLineSegment(Vector3 point)
 		{
-			return OnLineSegment(point, Util.DoublePrecision);
+			return OnLineSegment(point, Util.EpsDefault);
 		}
 
 		/// <summary>
@@ -917,7 +917,7 @@ namespace Cad.JalneRel.Geo3D
 		/// non-useful values if it is not.</remarks>
 		public double SegmentParameter(Vector3 point)
 		{
-			return SegmentParameter(point, Util.DoublePrecision);
+			return SegmentParameter(point, Util.EpsDefault);
 		}
 
 		/// <summary>
@@ -1023,7 +1023,7 @@ namespace Cad.JalneRel.Geo3D
 		}
 
 		/// <summary>
-		/// Checks if two 'Line3' objects are equal within the 'Util.DoublePrecision' tolerance.
+		/// Checks if two 'Line3' objects are equal within the 'Util.EpsDefault' tolerance.
 		/// </summary>
 		/// <param name="line">The 'Line3' object to check.</param>
 		/// <returns>True if both lines are equal.</returns>
@@ -1044,13 +1044,13 @@ namespace Cad.JalneRel.Geo3D
 		{
 			if (ignoreDirection)
 			{
-				return ((p1.NearEqual(line.p1, Util.DoublePrecision) &&
-								 p2.NearEqual(line.p2, Util.DoublePrecision)) ||
-								(p1.NearEqual(line.p2, Util.DoublePrecision) &&
-								 p2.NearEqual(line.p1, Util.DoublePrecision)));
+				return ((p1.NearEqual(line.p1, Util.EpsDefault) &&
+								 p2.NearEqual(line.p2, Util.EpsDefault)) ||
+								(p1.NearEqual(line.p2, Util.EpsDefault) &&
+								 p2.NearEqual(line.p1, Util.EpsDefault)));
 			}
-			return (p1.NearEqual(line.p1, Util.DoublePrecision) &&
-							 p2.NearEqual(line.p2, Util.DoublePrecision));
+			return (p1.NearEqual(line.p1, Util.EpsDefault) &&
+							 p2.NearEqual(line.p2, Util.EpsDefault));
 		}
 
 		/// <summary>
@@ -1151,7 +1151,7 @@ namespace Cad.JalneRel.Geo3D
 
 			// A line that is vertical in xy is judged by z only; otherwise Vector2.IsNegative on
 			// the xy direction decides.
-			if (Math.Abs(p1.x - p2.x) < Util.Abs(Util.DoublePrecision) && Math.Abs(p1.y - p2.y) < Util.Abs(Util.DoublePrecision))
+			if (Math.Abs(p1.x - p2.x) < Util.Abs(Util.EpsDefault) && Math.Abs(p1.y - p2.y) < Util.Abs(Util.EpsDefault))
 			{
 				if (this.p2.z < this.p1.z)
 					negative = true;

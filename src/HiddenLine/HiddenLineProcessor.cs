@@ -1164,7 +1164,7 @@ namespace Cad.JalneRel.HiddenLine
                     }
                 }
                 if (face.plane == null || (face.flag & TransparentFaceFlag) == 0
-                    || Math.Abs(face.plane.n.z) <= this.DistanceTolerance)
+                    || Math.Abs(face.plane.normal.z) <= this.DistanceTolerance)
                 {
                     this.RemoveFace(ref this.newFaces, ref current, ref previous);
                     this.newFaceCount--;

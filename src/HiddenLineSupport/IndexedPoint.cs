@@ -1144,7 +1144,7 @@ namespace Cad.JalneRel.Geo3D
     /// the points; Transform, Translate and Rotate do not recompute them.
     /// </summary>
     [Serializable]
-    public class Arc3 : Cad.JalneRel.Geo3D.IGeo3D, ITransformable, System.ICloneable, System.Runtime.Serialization.ISerializable
+    public class Arc3 : Cad.JalneRel.IGeo3D, ITransformable, System.ICloneable, System.Runtime.Serialization.ISerializable
     {
         public const int DefaultDiscretizationSegments = 32;
         private readonly Vector3 center;

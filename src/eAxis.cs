@@ -1,0 +1,12 @@
+namespace Cad.JalneRel
+{
+	/// <summary>
+	/// Coordinate axis.
+	/// </summary>
+	public enum eAxis
+	{
+		X,
+		Y,
+		Z
+	}
+}

@@ -1,0 +1,12 @@
+namespace Cad.JalneRel
+{
+	/// <summary>
+	/// Length unit of the model coordinates.
+	/// </summary>
+	public enum eUnitOfMeasurement
+	{
+		mm,
+		cm,
+		m
+	}
+}
