@@ -126,13 +126,13 @@ namespace Cad.JalneRel.Collections
 		}
 
 		/// <summary>
-		/// Removes each point that is near-equal to the point before it.
+		/// Removes each point that is near-equal (Vector3.NearEqual) to the point before it.
 		/// </summary>
 		public void RemoveDuplicates()
 		{
 			for (int i = Count - 1; i > 0; i--)
 			{
-				if (this[i].NearEqual(this[i - 1], Util.GeoEps3D))
+				if (this[i].NearEqual(this[i - 1]))
 				{
 					RemoveAt(i);
 				}

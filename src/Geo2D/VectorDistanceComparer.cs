@@ -1,4 +1,3 @@
-using System.Collections;
 using System.Collections.Generic;
 using Cad.CyUtil;
 
@@ -7,7 +6,7 @@ namespace Cad.JalneRel.Geo2D
 	/// <summary>
 	/// Orders points by their distance from a reference point, nearest first.
 	/// </summary>
-	public class VectorDistanceComparer : IComparer, IComparer<Vector2>
+	public class VectorDistanceComparer : IComparer<Vector2>
 	{
 		private readonly Vector2 reference;
 
@@ -23,11 +22,6 @@ namespace Cad.JalneRel.Geo2D
 		public int Compare(Vector2 a, Vector2 b)
 		{
 			return SquaredDistance(a).CompareTo(SquaredDistance(b));
-		}
-
-		int IComparer.Compare(object a, object b)
-		{
-			return Compare((Vector2)a, (Vector2)b);
 		}
 
 		private double SquaredDistance(Vector2 v)

@@ -7,6 +7,7 @@ using Cad.JalneRel.Geo3D;
 using Cad.JalneRel.Collections;
 
 using Cad.JalneRel.HiddenLine.Tools;
+using HiddenLineSupport;
 
 namespace Cad.JalneRel.HiddenLine
 {

@@ -68,11 +68,11 @@ namespace HiddenLineSupport
     }
     #endregion
 
-    #region class IntList
-    internal class IntList : ArrayList
+    #region class IntegerList
+    internal class IntegerList : ArrayList
     {
 
-        public IntList(int c)
+        public IntegerList(int c)
             : base(c)
         {
         }
