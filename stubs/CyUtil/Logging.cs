@@ -1,3 +1,5 @@
+// Replacement for part of the Cad.CyUtil utility library, which is not available here:
+// only the members this library calls, written from their callers.
 using System;
 using System.Diagnostics;
 
