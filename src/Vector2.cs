@@ -349,5 +349,22 @@ namespace Cad.JalneRel
 		{
 			return new Vector2(a.x / s, a.y / s);
 		}
+
+		/// <summary>
+		/// Exact comparison of the coordinates; the tag is not compared. NearEqual allows a tolerance.
+		/// </summary>
+		public static bool operator ==(Vector2 a, Vector2 b)
+		{
+			if (ReferenceEquals(a, b))
+			{
+				return true;
+			}
+			return !(a is null) && !(b is null) && a.x == b.x && a.y == b.y;
+		}
+
+		public static bool operator !=(Vector2 a, Vector2 b)
+		{
+			return !(a == b);
+		}
 	}
 }

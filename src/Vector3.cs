@@ -397,5 +397,22 @@ namespace Cad.JalneRel
 		{
 			return new Vector3(v.x / f, v.y / f, v.z / f);
 		}
+
+		/// <summary>
+		/// Exact comparison of the coordinates; the tag is not compared. NearEqual allows a tolerance.
+		/// </summary>
+		public static bool operator ==(Vector3 a, Vector3 b)
+		{
+			if (ReferenceEquals(a, b))
+			{
+				return true;
+			}
+			return !(a is null) && !(b is null) && a.x == b.x && a.y == b.y && a.z == b.z;
+		}
+
+		public static bool operator !=(Vector3 a, Vector3 b)
+		{
+			return !(a == b);
+		}
 	}
 }

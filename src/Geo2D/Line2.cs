@@ -135,8 +135,8 @@ public class Line2 : IGeo2D, ITransformable, ICloneable, ISerializable
 		}
 
 		// Only x and y are taken from the 3D points, so z is dropped.
-		this.StartPoint = new Vector2(p1.x,p1.y,0.0);
-		this.EndPoint = new Vector2(p2.x,p2.y,0.0);
+		this.StartPoint = new Vector2(p1.x,p1.y);
+		this.EndPoint = new Vector2(p2.x,p2.y);
 		
 		this.tag = null;
 	}

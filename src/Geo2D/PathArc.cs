@@ -144,8 +144,8 @@ namespace Cad.JalneRel.Geo2D
     else if (ellipse != null)
     {
       //Faz translação
-      ellipse.Center.x = Util.Cos(angleStart) * ellipse.RadiusX;
-      ellipse.Center.y = Util.Sin(angleStart) * ellipse.RadiusY;
+      ellipse.Center.x = -Util.Cos(angleStart) * ellipse.RadiusX;
+      ellipse.Center.y = -Util.Sin(angleStart) * ellipse.RadiusY;
       ellipse.Center.Rotate(ellipse.Angle);
       ellipse.Center.Translate(startpoint);
       Poly2 discretized =

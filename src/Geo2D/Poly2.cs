@@ -2088,12 +2088,13 @@ namespace Cad.JalneRel.Geo2D
 					}
 				}
 
-				// Remove duplicates and sort split locations.
-				indexList.RemoveDuplicates();
+				// Sort split locations and remove duplicates. A vertex is hit by both of its edges,
+				// and only after sorting are the two hits next to each other.
 				// Split points are ordered by their distance from the line start. Consecutive
 				// pairs can then be taken as alternating inside and outside pieces.
 				VectorDistanceComparer sorter = new VectorDistanceComparer( line.StartPoint );
 				indexList.Sort( sorter );
+				indexList.RemoveDuplicates();
 				int indexCount = indexList.Count;
 
 				if (indexCount > 0)

@@ -46,6 +46,8 @@ namespace Cad.JalneRel.Geo2D
 			}
 
 			// Subject contours keep their own winding, which tells external contours from holes.
+			// Under the positive fill rule only area wound more often counter-clockwise than
+			// clockwise is kept, so a hole never adds area, not even one outside the contour.
 			PathsD subjectPaths = new PathsD(subject.ContourCount);
 			foreach (Poly2 poly in subject.Contours)
 			{
@@ -53,7 +55,7 @@ namespace Cad.JalneRel.Geo2D
 			}
 
 			// Clip polygons are all made counter-clockwise, so overlapping ones add up instead of
-			// cancelling each other under the non-zero fill rule.
+			// cancelling each other, and a clockwise one still cuts.
 			PathsD clipPaths = new PathsD(clip.Count);
 			foreach (Poly2 poly in clip)
 			{
@@ -61,7 +63,7 @@ namespace Cad.JalneRel.Geo2D
 				clipPaths.Add(Clipper.IsPositive(path) ? path : Clipper.ReversePath(path));
 			}
 
-			PathsD resultPaths = Clipper.BooleanOp(ClipType.Difference, subjectPaths, clipPaths, FillRule.NonZero, Precision);
+			PathsD resultPaths = Clipper.BooleanOp(ClipType.Difference, subjectPaths, clipPaths, FillRule.Positive, Precision);
 
 			// Clipper2 returns external contours with positive area (counter-clockwise) and holes
 			// with negative area (clockwise), matching the winding rule of Poly2Ex.

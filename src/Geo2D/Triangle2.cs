@@ -297,10 +297,9 @@ namespace Cad.JalneRel.Geo2D
          {
             Vector2 a = p3 - p1;
             Vector2 b = p2 - p1;
-            // The angle difference is taken as an absolute value, so the sign of the result comes
-            // only from the sine of that difference. Example: a = (0,2), b = (2,0) give angle pi/2
-            // and area 0.5*2*2*1 = 2.
-            double angle = System.Math.Abs( a.Angle - b.Angle);
+            // The sign of the result comes from the sine of the signed angle difference. Example:
+            // a = (0,2), b = (2,0) give angle pi/2 and area 0.5*2*2*1 = 2.
+            double angle = a.Angle - b.Angle;
             return 0.5 * a.Length * b.Length* System.Math.Sin( angle);
          }
       }

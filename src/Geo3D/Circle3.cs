@@ -213,7 +213,7 @@ namespace Cad.JalneRel.Geo3D {
     /// <returns>A polyline.</returns>
     public Poly3 Discretize(int numberOfSegments, bool checkResult = true) {
       // first, create a plane coordinate system
-      Plane pl = new Plane(this.normal, 0);
+      Plane pl = new Plane(this.normal, this.center);
       Matrix4 inverseCoordSys;
       // inverse too coordinate system from plane
       inverseCoordSys = pl.CreateInverseMatrix();

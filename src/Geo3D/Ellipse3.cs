@@ -384,7 +384,7 @@ namespace Cad.JalneRel.Geo3D {
     /// </summary>
     private Cad.JalneRel.Geo2D.Ellipse2 ToPlanar(Matrix4 coordSys) {
       // first, create a plane coordinate system
-      Plane pl = new Plane(this.normal, 0);
+      Plane pl = new Plane(this.normal, this.center);
       // inverse too coordinate system from plane
       coordSys.CopyValuesFrom(pl.CreateInverseMatrix());
 

@@ -1035,9 +1035,9 @@ namespace HiddenLineSupport
                 Poly2List rs = new Poly2List();
                 for (i = 0; i < this.points2d.Count; i++)
                 {
-                    // cntConns[i] shrinks while the walk uses up edges, so the loop bound is read
-                    // again on every pass. Edges already used are not walked a second time.
-                    for (j = 0; j < cntConns[i]; j++)
+                    // Each walk removes the edge in slot j = 0 and shifts the row down, so slot 0 is
+                    // walked again until cntConns[i] is 0. Edges already used are not walked again.
+                    for (j = 0; j < cntConns[i]; )
                     {
                         int arrC = 0;
                         this.findConnectedPoints(i, polyList[i][j], ref polyList, ref cntConns, ref arrC, ref arr);
