@@ -41,7 +41,8 @@ namespace Example
 			Console.WriteLine("path: {0} points, box ({1:0.###}, {2:0.###}) - ({3:0.###}, {4:0.###})",
 				outline.PointCount, box.min.x, box.min.y, box.max.x, box.max.y);
 
-			Poly2Ex ring = new Poly2Ex(new Poly2(new BBox2(0, 0, 10, 10)));
+			Poly2Ex ring = new Poly2Ex();
+			ring.AddContour(new Poly2(new BBox2(0, 0, 10, 10)));
 			ring.AddHole(new Poly2(new BBox2(3, 3, 7, 7)));
 			DissectionResult2 strips = ring.Dissect();
 			Console.WriteLine("ring: area {0:0.###}, dissected into {1} rectangles of area {2:0.###}",

@@ -366,5 +366,18 @@ namespace Cad.JalneRel
 		{
 			return !(a == b);
 		}
+
+		/// <summary>
+		/// Exact comparison of the coordinates, as with ==.
+		/// </summary>
+		public override bool Equals(object obj)
+		{
+			return this == (obj as Vector2);
+		}
+
+		public override int GetHashCode()
+		{
+			return x.GetHashCode() ^ (y.GetHashCode() * 397);
+		}
 	}
 }
