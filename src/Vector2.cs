@@ -236,18 +236,26 @@ namespace Cad.JalneRel
 		/// </summary>
 		public bool OnLineSegment(Vector2 a, Vector2 b)
 		{
+			return DistanceToSegment(this, a, b) <= Util.GeoEps2D;
+		}
+
+		/// <summary>
+		/// Distance from p to the nearest point of the segment a-b.
+		/// </summary>
+		internal static double DistanceToSegment(Vector2 p, Vector2 a, Vector2 b)
+		{
 			double dx = b.x - a.x;
 			double dy = b.y - a.y;
 			double len2 = dx * dx + dy * dy;
 			double u = 0.0;
 			if (len2 > 0.0)
 			{
-				u = ((x - a.x) * dx + (y - a.y) * dy) / len2;
+				u = ((p.x - a.x) * dx + (p.y - a.y) * dy) / len2;
 				u = Math.Max(0.0, Math.Min(1.0, u));
 			}
-			double px = a.x + u * dx - x;
-			double py = a.y + u * dy - y;
-			return px * px + py * py <= Util.GeoEps2D * Util.GeoEps2D;
+			double ex = a.x + u * dx - p.x;
+			double ey = a.y + u * dy - p.y;
+			return Math.Sqrt(ex * ex + ey * ey);
 		}
 
 		/// <summary>

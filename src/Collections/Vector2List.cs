@@ -93,10 +93,7 @@ namespace Cad.JalneRel.Collections
 				return;
 			}
 			Clear();
-			foreach (Vector2 point in source)
-			{
-				base.Add((point == null) ? null : (Vector2)point.Clone());
-			}
+			AddRange(source.Copy());
 		}
 
 		/// <summary>
@@ -223,7 +220,7 @@ namespace Cad.JalneRel.Collections
 					}
 					Vector2 prev = this[(i + Count - 1) % Count];
 					Vector2 next = this[(i + 1) % Count];
-					if (DistanceToSegment(this[i], prev, next) <= tolerance)
+					if (Vector2.DistanceToSegment(this[i], prev, next) <= tolerance)
 					{
 						RemoveAt(i);
 						removed = true;
@@ -276,18 +273,6 @@ namespace Cad.JalneRel.Collections
 				result[i] = new PointF((float)this[i].x, (float)this[i].y);
 			}
 			return result;
-		}
-
-		private static double DistanceToSegment(Vector2 p, Vector2 a, Vector2 b)
-		{
-			double dx = b.x - a.x;
-			double dy = b.y - a.y;
-			double len2 = dx * dx + dy * dy;
-			double t = (len2 > 0.0) ? ((p.x - a.x) * dx + (p.y - a.y) * dy) / len2 : 0.0;
-			t = Math.Max(0.0, Math.Min(1.0, t));
-			double ex = a.x + t * dx - p.x;
-			double ey = a.y + t * dy - p.y;
-			return Math.Sqrt(ex * ex + ey * ey);
 		}
 	}
 }

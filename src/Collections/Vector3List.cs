@@ -46,10 +46,7 @@ namespace Cad.JalneRel.Collections
 				return;
 			}
 			Clear();
-			foreach (Vector3 point in source)
-			{
-				Add((point == null) ? null : (Vector3)point.Clone());
-			}
+			AddRange(source.Copy());
 		}
 
 		/// <summary>
@@ -116,7 +113,7 @@ namespace Cad.JalneRel.Collections
 					}
 					Vector3 prev = this[(i + Count - 1) % Count];
 					Vector3 next = this[(i + 1) % Count];
-					if (DistanceToSegment(this[i], prev, next) <= Util.GeoEps3D)
+					if (Vector3.OnLineSegment(this[i], prev, next, Util.GeoEps3D))
 					{
 						RemoveAt(i);
 						removed = true;
@@ -137,20 +134,6 @@ namespace Cad.JalneRel.Collections
 					RemoveAt(i);
 				}
 			}
-		}
-
-		private static double DistanceToSegment(Vector3 p, Vector3 a, Vector3 b)
-		{
-			double dx = b.x - a.x;
-			double dy = b.y - a.y;
-			double dz = b.z - a.z;
-			double len2 = dx * dx + dy * dy + dz * dz;
-			double t = (len2 > 0.0) ? ((p.x - a.x) * dx + (p.y - a.y) * dy + (p.z - a.z) * dz) / len2 : 0.0;
-			t = Math.Max(0.0, Math.Min(1.0, t));
-			double ex = a.x + t * dx - p.x;
-			double ey = a.y + t * dy - p.y;
-			double ez = a.z + t * dz - p.z;
-			return Math.Sqrt(ex * ex + ey * ey + ez * ez);
 		}
 	}
 }
