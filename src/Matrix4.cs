@@ -302,9 +302,9 @@ namespace Cad.JalneRel
 		}
 
 		/// <summary>
-		/// Compares all 16 entries within Util.EpsDefault.
+		/// Compares all 16 entries within tolerance.
 		/// </summary>
-		public bool NearEqual(Matrix4 other)
+		public bool NearEqual(Matrix4 other, double tolerance)
 		{
 			if (other == null)
 				return false;
@@ -312,7 +312,7 @@ namespace Cad.JalneRel
 			{
 				for (int j = 0; j < 4; j++)
 				{
-					if (!Util.NearEqual(m[i, j], other.m[i, j]))
+					if (!Util.NearEqual(m[i, j], other.m[i, j], tolerance))
 						return false;
 				}
 			}

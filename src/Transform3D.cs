@@ -399,7 +399,7 @@ namespace Cad.JalneRel {
     }
 
     public bool NearEqual( Transform3D trans, double tolerance ) {
-      return _matrix.NearEqual( trans._matrix );
+      return _matrix.NearEqual( trans._matrix, tolerance );
     }
 
     /// <summary>

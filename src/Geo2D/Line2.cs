@@ -482,7 +482,7 @@ public class Line2 : IGeo2D, ITransformable, ICloneable, ISerializable
 	}
 
 	/// <summary>
-	/// EpsLength is passed as the epsSquared argument of the three-argument overload, so it serves
+	/// Util.GeoEps2D is passed as the epsSquared argument of the three-argument overload, so it serves
 	/// both as the squared-length threshold and as the parameter tolerance.
 	/// </summary>
 	public IntersectLineResult IntersectLine(Line2 e2, Vector2 result)
@@ -831,7 +831,7 @@ public class Line2 : IGeo2D, ITransformable, ICloneable, ISerializable
 		double k = dx*dx + dy*dy;
 
 		// The squared length is compared with the squared epsilon, so the check matches a length
-		// below EpsLength.
+		// below Util.GeoEps2D.
 		if (k < Util.GeoEps2D*Util.GeoEps2D)
 		{
 			throw new InvalidOperationException("'Line2' object has zero length.");
@@ -1008,9 +1008,7 @@ public class Line2 : IGeo2D, ITransformable, ICloneable, ISerializable
 		// infinity.
 		double lengthSquared = this.Length * this.Length;
 		u = (((point.x - StartPoint.x) * (EndPoint.x - StartPoint.x)) + ((point.y - StartPoint.y) * (EndPoint.y - StartPoint.y))) / lengthSquared;
-		// tolerance is applied to u, a fraction of the length, not to a distance. A point anywhere
-		// in the perpendicular strip over the segment passes; the perpendicular offset is only
-		// reported through distance.
+		// tolerance is applied to u, a fraction of the length, and to the perpendicular distance.
 		if (u < (-tolerance) || u > 1.0 + tolerance)
 		{
 			return false;
@@ -1019,7 +1017,7 @@ public class Line2 : IGeo2D, ITransformable, ICloneable, ISerializable
 		intersection.y = StartPoint.y + u * (EndPoint.y - StartPoint.y);
 
 		distance = intersection.Subtracted(point).Length;
-		return true;
+		return distance <= tolerance;
 	}
 
 	/// <summary>

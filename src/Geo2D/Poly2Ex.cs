@@ -797,15 +797,9 @@ namespace Cad.JalneRel.Geo2D
 
             for (int i = 0; i < this.ContourCount; ++i)
             {
+                // Holes are stored clockwise, so they already run opposite to the external
+                // contour in the path.
                 PointF[] ps = this.Contours[i].Points.ToPointFs();
-
-                //Check for hole, reverse
-                if (this.ContourIsHole(i)) 
-                { 
-                    // Hole points are reversed so that a hole runs opposite to the external
-                    // contour in the path. The stored contour is not changed.
-                    Array.Reverse(ps); 
-                }
 
                 graphicsPath.AddPolygon(ps);
             }

@@ -63,8 +63,6 @@ namespace Cad.JalneRel.Geo2D
                 if (SplitRecursive(tmpPoly, tmpSplits))
                 {
                     splits.Add(tmpPoly);
-                    // The intermediate pieces from the recursion, not only the final leaves, are
-                    // added alongside the finer pieces.
                     newPolys.AddRange(tmpSplits);
                 }
             }
@@ -125,8 +123,9 @@ namespace Cad.JalneRel.Geo2D
                     Poly2 first = newPolys[newPolys.Count-1];
                     Poly2 second = newPolys[newPolys.Count-2];
                     
-                    SplitRecursive(first, newPolys);
-                    SplitRecursive(second, newPolys);
+                    // A piece that is split again gives way to its own pieces.
+                    if (SplitRecursive(first, newPolys)) newPolys.Remove(first);
+                    if (SplitRecursive(second, newPolys)) newPolys.Remove(second);
                 }
 
                 return hasResolvedContour;

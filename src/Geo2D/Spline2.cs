@@ -159,7 +159,7 @@ namespace Cad.JalneRel.Geo2D
             Util.Vector2Interpolator.LoopClosed = this.Closed;
 
 			//Building all interpolation points-----------------
-			for( double interpolationParameter = 0; interpolationParameter < 1.0 - Util.EpsDefault; interpolationParameter += step)
+			for( double interpolationParameter = 0; interpolationParameter < (this.Closed ? 1.0 : 1.0 + step) - Util.EpsDefault; interpolationParameter += step)
 			{
                 Vector2 tmp = Util.Vector2Interpolator.CatmullRom(ctrlPoints, interpolationParameter, this.Closed);
                 splinePoly.Points.Add(tmp);

@@ -1,5 +1,4 @@
 using System;
-using System.Runtime.Serialization;
 using Cad.JalneRel.Collections;
 using Cad.JalneRel.Geo2D;
 
@@ -10,7 +9,7 @@ namespace Cad.JalneRel.Geo3D
 	/// contours are holes wound opposite to it.
 	/// </summary>
 	[Serializable]
-	public class Poly3Ex : IGeo3D, ITransformable, ICloneable, ISerializable
+	public class Poly3Ex : ICloneable
 	{
 		private readonly Poly3List contourList;
 
@@ -44,20 +43,9 @@ namespace Cad.JalneRel.Geo3D
 				throw new Cad.CyUtil.BaseArgumentNullException("poly");
 			contourList = poly.contourList.Copy();
 		}
-
-		protected Poly3Ex(SerializationInfo info, StreamingContext context)
-		{
-			contourList = (Poly3List)info.GetValue("Contours", typeof(Poly3List));
-		}
 		#endregion
 
-		#region IGeo3D Members
-		public void Transform(Matrix4 matrix)
-		{
-			foreach (Poly3 p in contourList)
-				p.Transform(matrix);
-		}
-
+		#region Members
 		/// <summary>
 		/// Returns the bounding box of all contours.
 		/// </summary>
@@ -82,48 +70,11 @@ namespace Cad.JalneRel.Geo3D
 				p.Rotate(center, axis, angle);
 		}
 
-		public void CopyValuesTo(IGeo3D destination)
-		{
-			if (destination == null)
-				throw new Cad.CyUtil.BaseArgumentNullException("destination");
-			if ((object)destination == (object)this)
-				return;
-			Poly3Ex dest = destination as Poly3Ex;
-			if (dest == null)
-				throw new Cad.CyUtil.BaseArgumentNullException("destination",
-					"Parameter has not the type 'Poly3Ex'.");
-			// With equal counts the destination's contour objects are reused, otherwise replaced.
-			if (dest.contourList.Count == contourList.Count)
-			{
-				for (int i = 0; i < contourList.Count; i++)
-					contourList[i].CopyValuesTo(dest.contourList[i]);
-			}
-			else
-			{
-				dest.contourList.Clear();
-				dest.contourList.AddRange(contourList.Copy());
-			}
-		}
-
-		public void CopyValuesFrom(IGeo3D source)
-		{
-			if (source == null)
-				throw new Cad.CyUtil.BaseArgumentNullException("source");
-			if ((object)source == (object)this)
-				return;
-			source.CopyValuesTo(this);
-		}
-
 		public object Clone()
 		{
 			return new Poly3Ex(this);
 		}
 		#endregion
-
-		public virtual void GetObjectData(SerializationInfo info, StreamingContext context)
-		{
-			info.AddValue("Contours", contourList);
-		}
 
 		#region Properties
 		/// <summary>

@@ -1474,9 +1474,7 @@ namespace Cad.JalneRel.Geo3D
         /// <param name="toWorld"> The matrix that is used to tranform the arc.</param>
         private Arc2 toArc2(Matrix4 toWorld)
         {
-            // The plane passes through the origin with distance 0, so the in-plane z offset of the
-            // arc is not part of the 2D mapping.
-            Plane p = new Plane(this.normal, 0.0);
+            Plane p = new Plane(this.normal, this.center);
             toWorld.CopyValuesFrom(p.CreateInverseMatrix());
 
             Vector2 c = new Vector2(this.center.Transformed(toWorld));

@@ -9,41 +9,33 @@ namespace Cad.CyUtil
 	/// </summary>
 	public class BaseArgumentException : ArgumentException
 	{
-		public BaseArgumentException() { }
 		public BaseArgumentException(string message) : base(message) { }
 		public BaseArgumentException(string message, string paramName) : base(message, paramName) { }
 	}
 
 	public class BaseArgumentNullException : ArgumentNullException
 	{
-		public BaseArgumentNullException() { }
 		public BaseArgumentNullException(string paramName) : base(paramName) { }
 		public BaseArgumentNullException(string paramName, string message) : base(paramName, message) { }
 	}
 
 	public class BaseArgumentOutOfRangeException : ArgumentOutOfRangeException
 	{
-		public BaseArgumentOutOfRangeException() { }
-		public BaseArgumentOutOfRangeException(string paramName) : base(paramName) { }
-		public BaseArgumentOutOfRangeException(string paramName, string message) : base(paramName, message) { }
 		public BaseArgumentOutOfRangeException(string paramName, object actualValue, string message) : base(paramName, actualValue, message) { }
 	}
 
 	public class BaseNotSupportedException : NotSupportedException
 	{
-		public BaseNotSupportedException() { }
 		public BaseNotSupportedException(string message) : base(message) { }
 	}
 
 	public class BaseInvalidOperationException : InvalidOperationException
 	{
-		public BaseInvalidOperationException() { }
 		public BaseInvalidOperationException(string message) : base(message) { }
 	}
 
 	public class BaseNotImplementedException : NotImplementedException
 	{
-		public BaseNotImplementedException() { }
 		public BaseNotImplementedException(string message) : base(message) { }
 	}
 }

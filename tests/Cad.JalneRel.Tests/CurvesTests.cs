@@ -165,6 +165,9 @@ namespace Cad.JalneRel.Tests
 			AssertPoint(0, 0, poly.Points[0]);
 			AssertPoint(7.0 / 16, 9.0 / 16, poly.Points[1]);
 			AssertPoint(1, 1, poly.Points[2]);
+			// An open spline of 4 segments has 5 points and ends at its last control point.
+			Assert.Equal(5, poly.PointCount);
+			AssertPoint(2, 0, poly.Points[4]);
 
 			// A closed spline whose last point already repeats the first has one segment less
 			// than its point count: the repeat is not a segment of its own.

@@ -184,15 +184,17 @@ namespace Cad.JalneRel.Tests
 				Assert.Equal(3.0, p.z, 9);
 			}
 
-			// A quarter arc of radius 2 about the origin from (2,0,0) to (0,2,0).
-			Arc3 arc = new Arc3(new Vector3(), 2, 2, new Vector3(2, 0, 0), new Vector3(0, 2, 0), new Vector3(0, 0, 1));
+			// A quarter arc of radius 2 about (0,0,5) from (2,0,5) to (0,2,5): it keeps its height.
+			Vector3 arcCenter = new Vector3(0, 0, 5);
+			Arc3 arc = new Arc3(arcCenter, 2, 2, new Vector3(2, 0, 5), new Vector3(0, 2, 5), new Vector3(0, 0, 1));
 			Assert.Equal(0.0, arc.StartAngle, 9);
 			Assert.Equal(Math.PI / 2, arc.SweepAngle, 9);
 			Poly3 arcPoints = arc.Discretize(true, 4);
-			Assert.True(arcPoints.FirstPoint.NearEqual(new Vector3(2, 0, 0), 1e-9));
-			Assert.True(arcPoints.LastPoint.NearEqual(new Vector3(0, 2, 0), 1e-9));
+			Assert.True(arcPoints.FirstPoint.NearEqual(new Vector3(2, 0, 5), 1e-9));
+			Assert.True(arcPoints.LastPoint.NearEqual(new Vector3(0, 2, 5), 1e-9));
 			foreach (Vector3 p in arcPoints.Points)
-				Assert.Equal(2.0, p.Length, 9);
+				Assert.Equal(2.0, p.GetDistanceTo(arcCenter), 9);
+			Assert.Equal(5.0, arc.GetBBox().GetCenter().z, 9);
 
 			// A circle without radius fails validation (message off).
 			Assert.False(new Circle3(center, 0, normal).UserValidation(Circle3.defaultUserValidationFlags, false));

@@ -143,14 +143,15 @@ namespace Cad.JalneRel.Tests
 		{
 			Line2 a = new Line2(0, 0, 4, 0);
 
-			// OnLineSegment bounds only the projection u, so (2, 3) passes, 3 away from its foot.
+			// (2, 3) lies over the segment but 3 away from its foot: not on it, though both are set.
 			Vector2 foot = new Vector2();
 			double distance, u;
-			Assert.True(a.OnLineSegment(new Vector2(2, 3), foot, 1e-5, out distance, out u));
+			Assert.False(a.OnLineSegment(new Vector2(2, 3), foot, 1e-5, out distance, out u));
 			Assert.True(foot.NearEqual(new Vector2(2, 0)));
 			Assert.Equal(3.0, distance, 10);
 			Assert.Equal(0.5, u, 10);
 			Assert.False(a.OnLineSegment(new Vector2(5, 0)));
+			Assert.True(a.OnLineSegment(new Vector2(2, 0)));
 
 			// OnLineSegmentEx needs collinearity and the box; end points only if asked for.
 			Assert.False(a.OnLineSegmentEx(new Vector2(2, 0.5)));

@@ -83,14 +83,17 @@ namespace Cad.JalneRel.Tests
 		[Fact]
 		public void GraphicsPathHoldsBothContoursAndReadsBack()
 		{
-			// Four points for the contour, four for the hole; the hole, stored clockwise as
-			// (3,3),(3,7),(7,7),(7,3), is written reversed, so it starts at (7,3).
+			// Four points for the contour, four for the hole, written clockwise as stored:
+			// (3,3),(3,7),(7,7),(7,3). Filled by winding, the hole stays empty.
 			GraphicsPath path = SquareWithHole().ToGraphicsPath();
 			Assert.Equal(8, path.PointCount);
 			PointF[] points = path.PathPoints;
 			Assert.Equal(new PointF(0, 0), points[0]);
-			Assert.Equal(new PointF(7, 3), points[4]);
-			Assert.Equal(new PointF(3, 3), points[7]);
+			Assert.Equal(new PointF(3, 3), points[4]);
+			Assert.Equal(new PointF(7, 3), points[7]);
+			path.FillMode = FillMode.Winding;
+			Assert.False(path.IsVisible(5, 5));
+			Assert.True(path.IsVisible(1, 1));
 
 			Poly2Ex back = new Poly2Ex(path);
 			Assert.Equal(2, back.ContourCount);

@@ -253,6 +253,12 @@ namespace Cad.JalneRel.Tests
 			Assert.Equal(6.0, parts[0].Area, 10);
 			Assert.Equal(6.0, parts[1].Area, 10);
 
+			// Two notches touch the bottom edge at (4, 0) and (8, 0): three parts, 7, 6 and 7,
+			// and no part that was split again stays beside its own pieces.
+			Poly2List three = Poly2Splitter.Split(Poly(true, 0, 0, 12, 0, 12, 2, 9, 2, 8, 0, 7, 2, 5, 2, 4, 0, 3, 2, 0, 2));
+			Assert.Equal(3, three.Count);
+			Assert.Equal(20.0, three[0].Area + three[1].Area + three[2].Area, 10);
+
 			// A simple polygon is not split; the list form replaces split polygons by their parts.
 			Poly2 square = Poly(true, 0, 0, 4, 0, 4, 4, 0, 4);
 			Assert.Null(Poly2Splitter.Split(square));

@@ -74,6 +74,17 @@ namespace Cad.JalneRel.Tests
 		}
 
 		[Fact]
+		public void NearEqualUsesTheGivenTolerance()
+		{
+			Transform3D a = new Transform3D();
+			a.Move(1, 0, 0);
+			Transform3D b = new Transform3D();
+			b.Move(1.000001, 0, 0);
+			Assert.False(a.NearEqual(b, 1e-7));
+			Assert.True(a.NearEqual(b));
+		}
+
+		[Fact]
 		public void ChangedFiresAndResetRestoresIdentity()
 		{
 			Transform3D t = new Transform3D();
