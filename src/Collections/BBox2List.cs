@@ -417,7 +417,17 @@ namespace Cad.JalneRel.Collections
 		{
 			// Adding an empty range does nothing, even when the list is unique.
 			if (count == 0) return;
-			if (_data.IsUnique) foreach (BBox2 value in array) CheckUniqueItem(value);
+			if (_data.IsUnique)
+			{
+				for (int i = 0; i < count; i++)
+				{
+					CheckUniqueItem(array[i]);
+					for (int j = 0; j < i; j++)
+					{
+						if (object.ReferenceEquals(array[i], array[j])) throw new BaseNotSupportedException("Unique collections cannot contain duplicate elements.");
+					}
+				}
+			}
 			// The array grows at most once for the whole range, to at least Count + count slots.
 			if (_data.Count + count > _data.Items.Length) _data.EnsureCapacity(_data.Count + count);
 			Array.Copy(array, 0, _data.Items, _data.Count, count);
