@@ -597,10 +597,14 @@ namespace Cad.JalneRel.Collections {
                 return;
 
             if (_data.IsUnique) {
-                // The uniqueness check visits every slot of the source array, not just the first
-                // count, and compares each against elements already in this list.
-                foreach (BBox3 item in array)
-                    CheckDuplicate(item);
+                // The uniqueness check visits only the first count slots of the source array and
+                // compares each against elements already in this list and earlier in the range.
+                for (int i = 0; i < count; ++i) {
+                    CheckDuplicate(array[i]);
+                    for (int j = 0; j < i; ++j)
+                        if (ReferenceEquals(array[i], array[j]))
+                            throw new BaseNotSupportedException("Unique collections cannot contain duplicate elements.");
+                }
             }
 
             // Growth goes through EnsureCapacity so the doubling rule applies; a list of 10 in 16
