@@ -1483,8 +1483,13 @@ namespace Cad.JalneRel.Collections {
 			// Duplicates are checked against existing contents before anything is copied, so a
 			// rejected value leaves the list unchanged.
 			if (_data.IsUnique) {
-				foreach (var item in array)
-					CheckForDuplicates(item);
+				for (int i = 0; i < amount; i++) {
+					CheckForDuplicates(array[i]);
+					for (int j = 0; j < i; j++)
+						if (array[i] == array[j])
+							throw new BaseNotSupportedException(
+								"Unique collections cannot contain duplicate elements.");
+				}
 			}
 			
 			// Growth happens once for the whole batch rather than per element. EnsureCapacity
