@@ -1178,12 +1178,19 @@ namespace Cad.JalneRel.Collections
 
             if (_data.IsUnique)
             {
-                // Every item of the array is checked, not just the first arrayCount. Duplicates
-                // inside the incoming batch are not found, because they are compared only against
-                // the items already in the list.
-                foreach (Line2 value in array)
+                // Each of the first arrayCount items is checked against the list and against the
+                // items before it in the incoming batch.
+                for (int i = 0; i < arrayCount; i++)
                 {
-                    CheckUnique(value);
+                    CheckUnique(array[i]);
+                    for (int j = 0; j < i; j++)
+                    {
+                        if (array[i] == array[j])
+                        {
+                            throw new BaseNotSupportedException
+                                ("Unique collections cannot contain duplicate elements.");
+                        }
+                    }
                 }
             }
 
