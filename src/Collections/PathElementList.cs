@@ -750,8 +750,13 @@ namespace Cad.JalneRel.Collections {
             }
 
             if (this._data.IsUnique) {
-                foreach (PathElement obj in array) {
-                    this.EnsureUnique(obj);
+                for (int i = 0; i < count; i++) {
+                    this.EnsureUnique(array[ i ]);
+                    for (int j = 0; j < i; j++) {
+                        if (array[ i ] == array[ j ]) {
+                            throw new BaseNotSupportedException("Unique collections cannot contain duplicate elements.");
+                        }
+                    }
                 }
             }
 
