@@ -380,10 +380,7 @@ namespace Cad.JalneRel.Collections
 			if (collection == null) {
 				throw new BaseArgumentNullException("collection");
 			}
-			try {
-				AddRangeImpl(collection._data.Items, collection.Count);
-			} catch {
-			}
+			AddRangeImpl(collection._data.Items, collection.Count);
 		}
 		/// <summary>
 		/// Adds the elements of an array to the end of the <see cref="Poly2List"/>.
@@ -1540,8 +1537,15 @@ namespace Cad.JalneRel.Collections
 				return;
 			}
 			if (_data.IsUnique) {
-				foreach (Poly2 item in items) {
-					VerifyUnique(item);
+				for (int i = 0; i < n; i++) {
+					VerifyUnique(items[i]);
+					for (int j = 0; j < i; j++) {
+						if ((object)items[j] == (object)items[i]) {
+							throw new BaseNotSupportedException(
+								"Unique collections cannot contain duplicate elements."
+							);
+						}
+					}
 				}
 			}
 			// Capacity grows once for the whole range rather than once per item.
