@@ -519,8 +519,14 @@ namespace Cad.JalneRel.Collections {
       if (arrayCount == 0)
         return;
       if (_data.IsUnique) {
-        foreach (Geo3D.Poly3 value in array) {
-          ValidateUnique(value);
+        for (int i = 0; i < arrayCount; i++) {
+          ValidateUnique(array[i]);
+          for (int j = 0; j < i; j++) {
+            if (ReferenceEquals(array[i], array[j])) {
+              throw new BaseNotSupportedException(
+                "Unique collections cannot contain duplicate elements.");
+            }
+          }
         }
       }
       if ((_data.Count + arrayCount) > _data.Items.Length) {
