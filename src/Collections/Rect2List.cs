@@ -561,9 +561,15 @@ namespace Cad.JalneRel.Collections
         return;
       if (_data.IsUnique) 
       {
-        // Each value is checked only against the current contents, before any of them is added.
-        foreach (Rect2 value in array) 
-          EnsureUnique(value);
+        // Each of the first count values is checked against the current contents and against the
+        // earlier values in the range, before any of them is added.
+        for (int i = 0; i < count; i++) 
+        {
+          EnsureUnique(array[i]);
+          for (int j = 0; j < i; j++) 
+            if (ReferenceEquals(array[i], array[j]))
+              throw new BaseNotSupportedException("Unique collections cannot contain duplicate elements.");
+        }
       }
       // One EnsureCapacity call covers the whole range, so at most one reallocation happens per
       // AddRange.
