@@ -292,7 +292,11 @@ namespace Cad.JalneRel.Collections
 		{
 			if(collectionCount==0) return; // nothing to do
 			if(_data.IsUnique)
-				foreach(Trapezoid3 item in collection) AssertUnique(item);
+				for(int i=0;i<collectionCount;i++)
+				{
+					AssertUnique(collection[i]);
+					for(int j=0;j<i;j++) if(collection[i]==collection[j]) throw new CyUtil.BaseNotSupportedException("Unique collections cannot contain duplicate elements.");
+				}
 			if(_data.Count+collectionCount>_data.Items.Length) _data.EnsureCapacity(_data.Count+collectionCount);
 			Array.Copy(collection,0,_data.Items,_data.Count,collectionCount);
 			_data.Count+=collectionCount;
