@@ -528,13 +528,19 @@ namespace Cad.JalneRel.Collections
         {
             if (count == 0)
                 return;
-            // Every element of the source array is checked, not just the first count elements.
-            // Duplicates inside the incoming array itself are not detected, because it is checked
-            // only against existing items.
+            // Each of the first count elements is checked against the list and against the
+            // elements before it in the source.
             if (_data.IsUnique)
             {
-                foreach (Geo2D.Triangle2 o in array)
-                    CheckAddUnique(o);
+                for (int i = 0; i < count; i++)
+                {
+                    CheckAddUnique(array[i]);
+                    for (int j = 0; j < i; j++)
+                    {
+                        if (array[i] == array[j])
+                            throw new BaseNotSupportedException("Unique collections cannot contain duplicate elements.");
+                    }
+                }
             }
             if (_data.Count + count > _data.Items.Length)
                 _data.EnsureCapacity(_data.Count + count);
