@@ -732,9 +732,17 @@ namespace Cad.JalneRel.Collections
             }
             if(_data.IsUnique)
             {
-                foreach(Tristrip2 n in items)
+                for(int icnt=0; icnt<newCount; icnt++)
                 {
+                    Tristrip2 n=items[icnt];
                     CheckDuplicate(n);
+                    for(int jcnt=0; jcnt<icnt; jcnt++)
+                    {
+                        if((object)n==(object)items[jcnt])
+                        {
+                            throw new BaseNotSupportedException("Unique collections cannot contain duplicate elements.");
+                        }
+                    }
                 }
             }
             // Grows only when the items do not fit. For example, with Count 10 and 16 slots,
