@@ -498,8 +498,13 @@ namespace Cad.JalneRel.Collections
 				return;
 			}
 			if (_data.IsUnique) {
-				foreach (Tristrip3 value in array) {
-					EnsureUnique(value);
+				for (Int32 i = 0; i < target; i++) {
+					EnsureUnique(array[i]);
+					for (Int32 j = 0; j < i; j++) {
+						if ((Object)array[j] == (Object)array[i]) {
+							throw new BaseNotSupportedException("Unique collections cannot contain duplicate elements.");
+						}
+					}
 				}
 			}
 			// Capacity is ensured once for the whole batch, so a large add grows the array at most
