@@ -537,10 +537,17 @@ namespace Cad.JalneRel.Collections
 				return;                                             //no-op
 			if(_data.IsUnique)
 			{
-				// The whole source array is scanned, not just the first count items, and each item
-				// is checked only against the list.
-				foreach(VertexTriangle3 vtr in array)
-					CheckForDuplicates(vtr);
+				// Only the first count items are scanned, and each item is checked against the list
+				// and against the source items before it.
+				for(int i = 0; i < count; i++)
+				{
+					CheckForDuplicates(array[i]);
+					for(int j = 0; j < i; j++)
+					{
+						if(array[j] == array[i])
+							throw new BaseNotSupportedException("Unique collections cannot contain duplicate elements.");
+					}
+				}
 			}
 			// Growth happens only when needed and reaches at least the full new count in a single
 			// reallocation.
