@@ -75,12 +75,19 @@ namespace Cad.JalneRel.Geo2D
                         }
                         else
                         {
-                            // Split along the diagonal from point 0 to point 2: points 0,1,2 and
-                            // 2,3,0. Both halves cover the quadrilateral only when that diagonal
-                            // lies inside it.
+                            // Split along the diagonal from point 0 to point 2 (points 0,1,2 and
+                            // 2,3,0) or from point 1 to point 3 (points 1,2,3 and 3,0,1). The
+                            // diagonal outside a concave shape gives overlapping halves with a
+                            // larger total area, so the split with the smaller area is kept.
                             Vector2[] points = p.Points;
-                            triangles.Add( new Triangle2(points[0], points[1], points[2]) );
-                            triangles.Add( new Triangle2(points[2], points[3], points[0]) );
+                            Triangle2List split02 = new Triangle2List();
+                            split02.Add( new Triangle2(points[0], points[1], points[2]) );
+                            split02.Add( new Triangle2(points[2], points[3], points[0]) );
+                            Triangle2List split13 = new Triangle2List();
+                            split13.Add( new Triangle2(points[1], points[2], points[3]) );
+                            split13.Add( new Triangle2(points[3], points[0], points[1]) );
+                            Triangle2List split = (split13.Area < split02.Area) ? split13 : split02;
+                            triangles.AddRange(split);
                         }
                     }
                 }
