@@ -176,8 +176,9 @@ namespace Cad.JalneRel.Geo2D
         /// <param name="center">The center point of the rotation.</param>
         public void Rotate(Vector2 center, double angle)
         {
-            // Only the center moves; the ellipse's own angle is not changed by the rotation.
+            // The center moves and the ellipse's own angle turns by the same amount.
             ellipseCenter.Rotate(center, angle);
+            ellipseAngle += angle;
         }
 
         /// <summary>
