@@ -90,7 +90,7 @@ public class Path2 : IGeo2D, ITransformable, ICloneable, ISerializable
 	public BBox2 GetBBox()
 	{
 		Poly2 poly = this.GetPolygon();
-		if (!poly.IsValid)
+		if (poly == null || !poly.IsValid)
 		{
 			return new BBox2();
 		}
@@ -344,9 +344,10 @@ public class Path2 : IGeo2D, ITransformable, ICloneable, ISerializable
 			return;
 		}
 
-		// A zero width or height, as with a straight line, makes the divisor zero and gives an
-		// infinite or NaN scale factor.
-		this.Scale(width / bb.Width, height / bb.Height);
+		// A zero width or height, as with a straight line, leaves that direction unscaled.
+		double sx = Util.NearEqual(bb.Width, 0.0) ? 1.0 : width / bb.Width;
+		double sy = Util.NearEqual(bb.Height, 0.0) ? 1.0 : height / bb.Height;
+		this.Scale(sx, sy);
 	}
 
 	/// <summary>
@@ -600,8 +601,8 @@ public class Path2 : IGeo2D, ITransformable, ICloneable, ISerializable
 		{
 			if (!e.AddPoints(result.Points))
 			{
-				// A failing element yields null, not a partial polygon. GetBBox calls poly.IsValid
-				// on this result without a null check.
+				// A failing element yields null, not a partial polygon. GetBBox checks for null
+				// before calling poly.IsValid on this result.
 				return null;
 			}
 		}
