@@ -97,9 +97,11 @@ namespace Cad.JalneRel.Geo2D
   //Eventos de Distorção
   public override void Scale(double sx, double sy)
   {
-    // Length is scaled by the projection of the factors onto the line's direction; the angle is
-    // left unchanged.
-    length *= (Util.Cos(angle)*sx) + (Util.Sin(angle)*sy);
+    // The segment's displacement is scaled per axis; length and angle are taken from the result.
+    double dx = Util.Cos(angle)*length*sx;
+    double dy = Util.Sin(angle)*length*sy;
+    length = Util.Sqrt((dx*dx) + (dy*dy));
+    angle = Util.Atan2(dy, dx);
   }
   }
 }
