@@ -92,18 +92,20 @@ namespace Cad.JalneRel.Geo2D
     }
     else
     {
-      // Unlike the closed case, these corners are in the polygon's own coordinates and are not
-      // shifted to the start point.
+      // These corners are shifted from the polygon's own coordinates so that vertex 0 lands on
+      // the start point.
+      double dx = start.x - polygon[0].x;
+      double dy = start.y - polygon[0].y;
       Vector2List candidates = new Vector2List();
       //2. calcula os candidatos (todos os pontos possiveis)
       // top-left
-      candidates.Add(bound.min);
+      candidates.Add(new Vector2(bound.min.x + dx, bound.min.y + dy));
       // bottom-left
-      candidates.Add(new Vector2(bound.min.x, bound.max.y));
+      candidates.Add(new Vector2(bound.min.x + dx, bound.max.y + dy));
       // bottom-right
-      candidates.Add(bound.max);
+      candidates.Add(new Vector2(bound.max.x + dx, bound.max.y + dy));
       // top-right
-      candidates.Add(new Vector2(bound.max.x, bound.min.y));
+      candidates.Add(new Vector2(bound.max.x + dx, bound.min.y + dy));
       //4. filtra os candidatos que estão dentro do contorno
       Vector2List selected = new Vector2List();
       foreach (Vector2 candidate in candidates)
