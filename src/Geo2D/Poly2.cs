@@ -1567,11 +1567,11 @@ namespace Cad.JalneRel.Geo2D
 			}
 			else
 			{
-				// The neighbouring edge indices wrap around, so the first and last edges also get
-				// neighbours.
-				Line2 edgeBefore = GetEdge( Util.NormalizeIndex( index - 1, EdgeCount ) );
+				// For closed polygons the neighbouring edge indices wrap around, so the first and
+				// last edges also get neighbours.
+				Line2 edgeBefore = (isClosed || index > 0) ? GetEdge( Util.NormalizeIndex( index - 1, EdgeCount ) ) : null;
 				Line2 edgeToMove = GetEdge( index );
-				Line2 edgeBehind = GetEdge( Util.NormalizeIndex( index + 1, EdgeCount ) );
+				Line2 edgeBehind = (isClosed || index < EdgeCount - 1) ? GetEdge( Util.NormalizeIndex( index + 1, EdgeCount ) ) : null;
 				Line2 offset     = edgeToMove.CreateParallel( xy );
 
 				// The first endpoint is only influenced by the edge before the 'edgeToMove'.
