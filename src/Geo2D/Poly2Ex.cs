@@ -283,6 +283,12 @@ namespace Cad.JalneRel.Geo2D
                 //Retrieve the point and round it
 				Vector2 p = new Vector2(Util.Round(path.PathPoints[k].X), Util.Round(path.PathPoints[k].Y));
 
+				//A start point begins a new figure, so points of an unclosed figure are dropped
+				if ((path.PathTypes[k] & (byte)PathPointType.PathTypeMask) == (byte)PathPointType.Start)
+				{
+					newContour = new Poly2();
+				}
+
 				//Add every point first
 				newContour.Points.Add(p);
 
@@ -308,9 +314,9 @@ namespace Cad.JalneRel.Geo2D
 						newContour = new Poly2();
 					}
 
-					// The counter also advances when AddContour rejects an invalid first contour.
-					// Later subpaths then reach AddHole with an empty list, which throws.
-					firstContColCount++;
+					// The counter follows the number of stored contours, so after an invalid
+					// first contour is rejected the next subpath becomes the external contour.
+					firstContColCount = contourList.Count;
 				}
 			}
 		}
@@ -1047,9 +1053,8 @@ namespace Cad.JalneRel.Geo2D
             //Check every contour
             for (int i = 0; i < contourCount; ++i)
             {
-                // The tolerance argument is not passed on. Each contour uses the default of its
-                // own NearEqual.
-                if (!(this[i].NearEqual(poly[i])))
+                // The tolerance argument is passed on to each contour.
+                if (!(this[i].NearEqual(poly[i], tolerance)))
                 {
                     return (false);
                 }
