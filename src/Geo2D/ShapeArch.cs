@@ -288,7 +288,7 @@ public class ShapeArch : Shape2 {
 				var phi   = Math.PI;
 				// Angle of each arc up to the apex, taken from the offset of the circle center
 				// against the middle.
-				var part2 = Util.Atan(riseBottom / (0.5 * width - (width - r)));
+				var part2 = Math.Atan2(riseBottom, 0.5 * width - (width - r));
 				var beta  = part2 / part;
 				for (var ai = 0; ai < part; ++ai) {
 					tmp.AddPoint(new Vector2(circle.x + Util.Cos(phi) * r, circle.y + Util.Sin(phi) * r));
