@@ -170,7 +170,7 @@ namespace Cad.JalneRel.Geo3D {
       // The normal is rotated only when it is not near-equal to the axis; phi is never changed by
       // rotation.
       if(!this.normal.NearEqual(axis)) {
-        this.normal.Rotate(center, axis, sin, cos);
+        this.normal.Rotate(new Vector3(0.0, 0.0, 0.0), axis, sin, cos);
       }
     }
 
