@@ -713,8 +713,10 @@ namespace Cad.JalneRel.Geo3D
 		{
 			Plane plane = new Plane(planeNormal, p1);
 			Matrix4 inverseMatrix = plane.CreateInverseMatrix();
-			// p1 and p2 are transformed in place. After the call, the caller's vectors hold
-			// plane-local coordinates.
+			// Copies of p1 and p2 are transformed, so the caller's vectors keep their world
+			// coordinates.
+			p1 = p1.Clone() as Vector3;
+			p2 = p2.Clone() as Vector3;
 			p1.Transform(inverseMatrix);
 			p2.Transform(inverseMatrix);
 			Poly3 polyResult = CreateShapeRectangular(p1, p2);
@@ -1071,15 +1073,14 @@ namespace Cad.JalneRel.Geo3D
 			{
 				Line3 edgePrevious = null;
 				Line3 edgeNext = null;
-				// Neighbouring edges are set only when the moved edge wraps around a closed
-				// polygon: the previous edge at index 0 and the next edge at the last index. In
-				// every other case the offset end points are used as they are, without trimming to
-				// the neighbours.
-				if (index == 0 && closed)
-					edgePrevious = GetEdge(EdgeCount - 1);
+				// Neighbouring edges are the edges before and after the moved one, wrapping around
+				// a closed polygon. At the free ends of an open polyline the offset end points are
+				// used as they are, without trimming.
+				if (index > 0 || closed)
+					edgePrevious = GetEdge((index + EdgeCount - 1) % EdgeCount);
 				Line3 edgeTemp = GetEdge(index);
-				if (index == EdgeCount - 1 && closed)
-					edgeNext = GetEdge(0);
+				if (index < EdgeCount - 1 || closed)
+					edgeNext = GetEdge((index + 1) % EdgeCount);
 				else
 					edgeNext = null;
 				Line3 line1Mod = edgeTemp.CreateParallelEx(xy, plane);
@@ -1175,7 +1176,7 @@ namespace Cad.JalneRel.Geo3D
 				Line3 tempLine2 = new Line3();
 				Vector3 newIntersection = new Vector3();
 				// The list is rebuilt from the copy held in tempPoly. If the method returns false
-				// part way through, this list is left holding only the points added so far.
+				// part way through, the original points are put back from that copy.
 				this.pointList.Clear();
 				if (tempPoly.Closed)
 				{
@@ -1209,7 +1210,10 @@ namespace Cad.JalneRel.Geo3D
 						if (!intersection.IsIntersecting)
 						{
 							if (!tempLine1.p2.NearEqual(tempLine2.p1))
+							{
+								pointList.CopyValuesFrom(tempPoly.pointList);
 								return false;
+							}
 							else
 								tempLine1.p2.CopyValuesTo(newIntersection);
 						}
@@ -1244,7 +1248,10 @@ namespace Cad.JalneRel.Geo3D
 						if (!intersection.IsIntersecting)
 						{
 							if (!tempLine1.p2.NearEqual(tempLine2.p1))
+							{
+								pointList.CopyValuesFrom(tempPoly.pointList);
 								return false;
+							}
 							else
 								tempLine1.p2.CopyValuesTo(newIntersection);
 						}
