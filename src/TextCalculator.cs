@@ -167,10 +167,9 @@ namespace Cad.JalneRel {
 
             if ( _UnitCollection[i + i2].type == ITEM_KIND_NUMBER ) {
               if ( Util.Abs( _UnitCollection[i].val ) > 1e-10 ) {
-                // a^b = exp( b * ln a )
-                tmpVal = Math.Log( _UnitCollection[i].val );
+                // a^b
                 tmpVal2 = _UnitCollection[i + i2].val * dSign;
-                tmpVal3 = Math.Exp( tmpVal * tmpVal2 );
+                tmpVal3 = Math.Pow( _UnitCollection[i].val, tmpVal2 );
               } else {
                 tmpVal3 = 0;
               }
