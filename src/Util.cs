@@ -598,7 +598,8 @@ namespace Cad.JalneRel
             double astroTime = ((date.Hour + (double)date.Minute / 60.0 + (double)date.Second / 3600.0) / 24.0);
             // Julian centuries since the epoch 51544.5 in modified Julian days; the date's time
             // fields are used as they stand.
-            double num2 = (date_ + num + (int)(30.6001 * (month + 1)) + date.Day + astroTime - 51544.5) / 36525.0;
+            date_ = date_ + num + (int)(30.6001 * (month + 1)) + date.Day + astroTime;
+            double num2 = (date_ - 51544.5) / 36525.0;
 
             double ang = TwoPI * Fraction(0.993133 + (99.997361 * num2)); // mean anomaly
             double num5 = 6893.0 * Math.Sin(ang) + 72.0 * Math.Sin(2.0 * ang); // "equation of the center"
@@ -616,9 +617,9 @@ namespace Cad.JalneRel
             // Longitude is taken in radians and converted to degrees with the sign reversed;
             // latitude is used in radians directly.
             double num9 = -longitude * 360.0 / TwoPI;
-            double num10 = (int)num2;
-            if (num10 > num2) { num10 -= 1; }
-            double num11 = (num2 - num10) * 24.0;
+            double num10 = (int)date_;
+            if (num10 > date_) { num10 -= 1; }
+            double num11 = (date_ - num10) * 24.0;
             num2 = (num10 - 51544.5) / 36525.0;
             double num12 = 6.697374558 + (1.0027379093 * num11) + ((((0.093104 - (6.2E-06 * num2)) * num2) + 8640184.812866) * num2) / 3600.0;
             // Local hour angle from sidereal time, wrapped into [0, 24) through Fraction.
@@ -696,10 +697,10 @@ namespace Cad.JalneRel
 
             if (num26 < 0.0) num26 += 24.0;
             double num27 = -longitude * 360.0 / TwoPI;
-            double num28 = (int)num5;
+            double num28 = (int)date_;
 
-            if (num28 > num5) num28 -= 1;
-            double num29 = (num5 - num28) * 24.0;
+            if (num28 > date_) num28 -= 1;
+            double num29 = (date_ - num28) * 24.0;
             date_ = (num28 - 51544.5) / 36525.0;
             double num30 = 6.697374558 + (1.0027379093 * num29) + ((((0.093104 - (6.2E-06 * date_)) * date_) + 8640184.812866) * date_) / 3600.0;
             num28 = 24.0 * Fraction((num30 - (num27 / 15.0)) / 24.0);
