@@ -727,8 +727,13 @@ namespace Cad.JalneRel.Collections
             if (count == 0) return;
             if (_data.IsUnique)
             {
-                foreach (Poly3Ex a in array)
-                    AssertUnique(a);
+                for (int i = 0; i < count; i++)
+                {
+                    AssertUnique(array[i]);
+                    for (int j = 0; j < i; j++)
+                        if (Equals(array[i], array[j]))
+                            throw new System.NotSupportedException("Unique collections cannot contain duplicate elements.");
+                }
             }
             // The array grows at most once for the whole batch, not once per item.
             if (_data.Count + count > _data.Items.Length)

@@ -924,9 +924,17 @@ namespace Cad.JalneRel.Collections
 
       if (_data.IsUnique)
       {
-        for (int i = 0; i < array.Length; ++i)
+        for (int i = 0; i < count; ++i)
         {
           AssertUnique(array[i]);
+          for (int j = 0; j < i; ++j)
+          {
+            if (ReferenceEquals(array[i], array[j]))
+            {
+              throw new BaseNotSupportedException(
+                "Unique collections cannot contain duplicate elements.");
+            }
+          }
         }
       }
 

@@ -587,13 +587,21 @@ namespace Cad.JalneRel.Collections
             {
                 return;
             }
-            // Checks every incoming item against the current contents only, not against the other
-            // incoming items. The loop also runs over the whole array, not just the first count
-            // items.
+            // Checks each of the first count items against the current contents and against the
+            // incoming items before it.
             if (this._data.IsUnique)
             {
-                foreach (Trapezoid2 item in array)
-                    this.CheckUnique(item);
+                for (int i = 0; i < count; i++)
+                {
+                    this.CheckUnique(array[i]);
+                    for (int j = 0; j < i; j++)
+                    {
+                        if ((object)array[i] == (object)array[j])
+                        {
+                            throw new BaseNotSupportedException("Unique collections cannot contain duplicate elements.");
+                        }
+                    }
+                }
             }
             // Grows once for the whole batch instead of once per item.
             if (this._data.Count + count > this._data.Items.Length)

@@ -668,11 +668,19 @@ namespace Cad.JalneRel.Collections
       // if adding to a unique collection, check for duplicates
       if ( _data.IsUnique )
       {
-        // In a unique list, each incoming element is checked against the current contents before
-        // anything is copied, so a rejected batch leaves the list unchanged.
-        foreach ( VertexPoly3 item in array )
+        // In a unique list, each of the first count elements is checked against the current
+        // contents and the elements before it before anything is copied, so a rejected batch
+        // leaves the list unchanged.
+        for ( Int32 i = 0 ; i < count ; i ++ )
         {
-          CheckValue ( item );
+          CheckValue ( array [ i ] );
+          for ( Int32 j = 0 ; j < i ; j ++ )
+          {
+            if ( ( Object ) array [ i ] == ( Object ) array [ j ] )
+            {
+              throw new Cad.CyUtil.BaseNotSupportedException ( "Unique collections cannot contain duplicate elements." );
+            }
+          }
         }
       }
 
