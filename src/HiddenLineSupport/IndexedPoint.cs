@@ -1314,7 +1314,7 @@ namespace Cad.JalneRel.Geo3D
             // again after the rotation to remove drift.
             if (!this.normal.NearEqual(axis))
             {
-                this.normal.Rotate(center, axis, s, c);
+                this.normal.Rotate(new Vector3(0.0, 0.0, 0.0), axis, s, c);
                 this.normal.Normalize();
             }
         }
