@@ -387,9 +387,7 @@ public class ShapeArch : Shape2 {
 				var mr    = new Vector2(sPoint.x + width - r, sPoint.y);
 				var phi   = 0.0;
 				var offset   = 0.5 * width - (width - r);
-				// A zero offset would put the center in the middle; a fixed 45 degrees then avoids
-				// dividing by zero.
-				var arcAngle = offset != 0.0 ? Util.Atan(riseTop / Util.Abs(offset)) : 0.25 * Math.PI;
+				var arcAngle = Math.Atan2(riseTop, offset);
 				var beta  = arcAngle / part;
 				for (var ai = 0; ai < part; ++ai) {
 					tmp.AddPoint(new Vector2(mr.x + Util.Cos(phi) * r, mr.y + Util.Sin(phi) * r), (ai == 0 ? PointTolerance : 0.0));
