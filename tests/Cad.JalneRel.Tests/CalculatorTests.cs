@@ -21,6 +21,7 @@ namespace Cad.JalneRel.Tests
 		[InlineData("-3+5", 2.0)]
 		[InlineData("cos(0)+sin(0)", 1.0)]
 		[InlineData("2,5*2", 5.0)]
+		[InlineData("(0-2)^3", -8.0)]
 		public void OperatorsAndSignsFollowTheRules(string expression, double expected)
 		{
 			double value = TextCalculator.Calculate(expression, out TextCalculatorResult status);

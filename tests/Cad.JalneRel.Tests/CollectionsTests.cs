@@ -141,6 +141,19 @@ namespace Cad.JalneRel.Tests
 			lines.IsUnique = true;
 			Assert.Throws<BaseNotSupportedException>(() => lines.Add(new Line2(0, 0, 1, 0)));
 			lines.Add(new Line2(1, 0, 0, 0));
+			// A range is checked against the list and within itself, and is added whole or not.
+			Line2List twice = new Line2List();
+			twice.Add(new Line2(5, 5, 6, 6));
+			twice.Add(new Line2(5, 5, 6, 6));
+			Assert.Throws<BaseNotSupportedException>(() => lines.AddRange(twice));
+			Assert.Equal(3, lines.Count);
+			Poly2List polys = new Poly2List();
+			Poly2 square = Poly2.CreateShapeRectangular(0, 0, 1, 1);
+			polys.Add(square);
+			polys.IsUnique = true;
+			Poly2List again = new Poly2List();
+			again.Add(square);
+			Assert.Throws<BaseNotSupportedException>(() => polys.AddRange(again));
 
 			lines.IsUnique = false;
 			lines.Add(new Line2(0, 0, 0, 1));

@@ -110,6 +110,11 @@ namespace Cad.JalneRel.Tests
 			BBox2 box = ellipse.GetBBox();
 			AssertPoint(4, -2, box.min);
 			AssertPoint(6, 2, box.max);
+
+			// Rotating turns the ellipse's own axes with its center.
+			Ellipse2 turned = new Ellipse2(new Vector2(5, 0), 2, 1, 0);
+			turned.Rotate(new Vector2(5, 0), Util.HalfPI);
+			AssertPoint(5, 2, turned.CalculatedPoint(0));
 		}
 
 		[Fact]

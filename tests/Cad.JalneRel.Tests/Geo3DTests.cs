@@ -61,6 +61,14 @@ namespace Cad.JalneRel.Tests
 
 			// Dropping z instead gives the shadow on xy: 5 x 3 = 15.
 			Assert.Equal(15.0, square.Flatten(Util.PlaneType.PlaneXY).Area, 9);
+
+			// A slanted edge moved parallel ends on the lines of its neighbours, v = 0 and v = 2.
+			Vector3 o = new Vector3(1, 2, 3);
+			Poly3 trapezoid = Closed(o + InTiltedPlane(0, 0, 0, 0), o + InTiltedPlane(0, 0, 4, 0),
+				o + InTiltedPlane(0, 0, 3, 2), o + InTiltedPlane(0, 0, 1, 2));
+			Assert.True(trapezoid.MoveEdgeParallel(1, 1));
+			Assert.True(trapezoid.Points[1].NearEqual(new Vector3(1 + 4 + Math.Sqrt(5) / 2, 2, 3), 1e-9));
+			Assert.True(trapezoid.Points[2].NearEqual(new Vector3(1 + 3 + Math.Sqrt(5) / 2, 3.2, 4.6), 1e-9));
 		}
 
 		[Fact]
@@ -166,6 +174,10 @@ namespace Cad.JalneRel.Tests
 		{
 			Vector3 center = new Vector3(1, 2, 3);
 			Vector3 normal = new Vector3(0, -0.8, 0.6);
+			Circle3 turned = new Circle3(center, 2, new Vector3(0, 0, 1));
+			// A quarter turn about the x axis through the center tips the normal onto -y.
+			turned.Rotate(center, new Vector3(1, 0, 0), Util.HalfPI);
+			Assert.True(turned.Normal.NearEqual(new Vector3(0, -1, 0), 1e-12));
 			Poly3 circle = new Circle3(center, 2, normal).Discretize(16);
 			Assert.True(circle.PointCount >= 16);
 			foreach (Vector3 p in circle.Points)

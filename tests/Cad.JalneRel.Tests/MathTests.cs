@@ -90,6 +90,10 @@ namespace Cad.JalneRel.Tests
 			Assert.Equal(5, Util.Clamp(9, 0, 5));
 			Vector3 normal = Util.CalculateBasicFaceNormal(new Vector3(0, 0, 0), new Vector3(1, 0, 0), new Vector3(0, 1, 0));
 			Assert.True(normal.NearEqual(new Vector3(0, 0, 1)));
+
+			// At the March equinox, noon on the equator at longitude 0 has the sun almost overhead.
+			Vector3 sun = Util.GetSunDirection(new System.DateTime(2026, 3, 20, 12, 0, 0), 0.0, 0.0);
+			Assert.True(sun.z > 0.99);
 		}
 	}
 }

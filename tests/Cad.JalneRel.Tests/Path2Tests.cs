@@ -130,6 +130,17 @@ namespace Cad.JalneRel.Tests
 			Assert.True(box.min.NearEqual(new Vector2(0, 0), 1e-9));
 			Assert.True(box.max.NearEqual(new Vector2(6, 4), 1e-9));
 
+			// A diagonal line from (0,0) to (1,1) fitted to 2 x 2 ends at (2,2); a level line keeps
+			// its zero height.
+			Path2 diagonal = new Path2(new Vector2(0, 0));
+			diagonal.AddLine(Math.PI / 4.0, Math.Sqrt(2.0));
+			diagonal.ScaleTo(2, 2);
+			Assert.True(diagonal.GetCurrentPosition().NearEqual(new Vector2(2, 2), 1e-9));
+			Path2 level = new Path2(new Vector2(0, 0));
+			level.AddLine(0.0, 2.0);
+			level.ScaleTo(6, 4);
+			Assert.True(level.GetCurrentPosition().NearEqual(new Vector2(6, 0), 1e-9));
+
 			// Validate removes the needless middle point (1,0) of a polygon element.
 			Path2 path = new Path2();
 			Poly2 poly = new Poly2(new Vector2List { new Vector2(0, 0), new Vector2(1, 0), new Vector2(2, 0), new Vector2(2, 1) }, false);

@@ -53,6 +53,12 @@ namespace Cad.JalneRel.Tests
 			// The polygon is back at its place after the dissection.
 			Assert.True(ring[0].IsPointOfPoly(new Vector2(10, 10), 1e-9));
 			Assert.True(ring[1].IsPointOfPoly(new Vector2(3, 7), 1e-9));
+
+			// A concave four-point piece is cut along its inner diagonal, so its triangles keep its
+			// area of 4.
+			Poly2List dart = new Poly2List();
+			dart.Add(new Poly2(new Vector2List { new Vector2(4, 0), new Vector2(1, 1), new Vector2(0, 4), new Vector2(0, 0) }, true));
+			Assert.Equal(4.0, new DissectionResult2(dart).Triangles.Area, 9);
 		}
 
 		[Fact]
@@ -99,6 +105,14 @@ namespace Cad.JalneRel.Tests
 			Assert.Equal(2, back.ContourCount);
 			Assert.True(back.ContourIsHole(1));
 			Assert.Equal(84.0, back.Area, 9);
+
+			// A figure left open adds nothing; the closed one after it is the contour.
+			GraphicsPath mixed = new GraphicsPath();
+			mixed.AddLine(20, 20, 30, 30);
+			mixed.AddPolygon(new[] { new PointF(0, 0), new PointF(4, 0), new PointF(4, 4), new PointF(0, 4) });
+			Poly2Ex read = new Poly2Ex(mixed);
+			Assert.Equal(1, read.ContourCount);
+			Assert.Equal(16.0, read.Area, 9);
 		}
 
 		[Fact]

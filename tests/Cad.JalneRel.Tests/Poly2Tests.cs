@@ -150,6 +150,10 @@ namespace Cad.JalneRel.Tests
 			Poly2 open = Poly(false, 0, 0, 4, 0, 4, 4);
 			Assert.True(open.MoveEdgesParallel(1));
 			AssertPoints(open, 0, -1, 5, -1, 5, 4);
+			// Moving only its first edge trims that edge at its one neighbour; the free end stays.
+			Poly2 hook = Poly(false, 0, 0, 4, 0, 4, 4);
+			Assert.True(hook.MoveEdgeParallel(0, 1));
+			AssertPoints(hook, 0, -1, 4, -1, 4, 4);
 			// Closed: a straight joint (2, 0) stays, moved out with its two aligned edges.
 			Poly2 jointed = Poly(true, 0, 0, 2, 0, 4, 0, 4, 4, 0, 4);
 			Assert.True(jointed.MoveEdgesParallel(1));

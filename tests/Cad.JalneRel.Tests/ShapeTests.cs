@@ -81,6 +81,13 @@ namespace Cad.JalneRel.Tests
 			Assert.True(both.Contour.IsPointOfPoly(new Vector2(0, 1), 1e-6));
 			Assert.True(both.Contour.IsPointOfPoly(new Vector2(4, 1), 1e-6));
 			Assert.Equal(2.0, both.ArchRiseTop);
+
+			// A pointed arch as flat as that has arcs of more than 90 degrees; they still meet at
+			// the apexes and spring at y 1.
+			ShapeArch flat = new ShapeArch { Type = ArchType.Pointed, ArchRiseTop = 2.0, ArchRiseBottom = 2.0 };
+			flat.Compute(new Vector2(0, 0), new Vector2(4, 2));
+			foreach (Vector2 p in new[] { new Vector2(2, 0), new Vector2(2, 2), new Vector2(0, 1), new Vector2(4, 1) })
+				Assert.True(flat.Contour.IsPointOfPoly(p, 1e-6));
 		}
 
 		[Fact]
