@@ -590,61 +590,61 @@ namespace Cad.JalneRel
             // required by the 30.6001·(month + 1) day count below.
             int year = (date.Month <= 2) ? date.Year - 1 : date.Year;
             int month = (date.Month <= 2) ? date.Month + 12 : date.Month;
-            double date_ = 10000.0 * date.Year + 100.0 * date.Month + date.Day;
+            double dateNumber = 10000.0 * date.Year + 100.0 * date.Month + date.Day;
             // Dates up to 1582‑10‑04 use the Julian leap rule, later ones the Gregorian one.
-            int num = (date_ <= 15821004.0) ? ((-2) + ((year + 4716) / 4) - 1179) : ((year / 400) - (year / 100) + (year / 4));
+            int leapDays = (dateNumber <= 15821004.0) ? ((-2) + ((year + 4716) / 4) - 1179) : ((year / 400) - (year / 100) + (year / 4));
 
-            date_ = 365.0 * year - 679004.0;
+            double modifiedJulianDay = 365.0 * year - 679004.0;
             double astroTime = ((date.Hour + (double)date.Minute / 60.0 + (double)date.Second / 3600.0) / 24.0);
             // Julian centuries since the epoch 51544.5 in modified Julian days; the date's time
             // fields are used as they stand.
-            date_ = date_ + num + (int)(30.6001 * (month + 1)) + date.Day + astroTime;
-            double num2 = (date_ - 51544.5) / 36525.0;
+            modifiedJulianDay = modifiedJulianDay + leapDays + (int)(30.6001 * (month + 1)) + date.Day + astroTime;
+            double centuries = (modifiedJulianDay - 51544.5) / 36525.0;
 
-            double ang = TwoPI * Fraction(0.993133 + (99.997361 * num2)); // mean anomaly
-            double num5 = 6893.0 * Math.Sin(ang) + 72.0 * Math.Sin(2.0 * ang); // "equation of the center"
-            double alpha = TwoPI * Fraction(0.7859453 + (ang / TwoPI) + ((6191.2 * num2) + num5) / 1296000.0); // true longitude
+            double meanAnomaly = TwoPI * Fraction(0.993133 + (99.997361 * centuries)); // mean anomaly
+            double equationOfCenter = 6893.0 * Math.Sin(meanAnomaly) + 72.0 * Math.Sin(2.0 * meanAnomaly); // "equation of the center"
+            double trueLongitude = TwoPI * Fraction(0.7859453 + (meanAnomaly / TwoPI) + ((6191.2 * centuries) + equationOfCenter) / 1296000.0); // true longitude
 
-            double sinAlpha = Math.Sin(alpha); double cosAlpha = Math.Cos(alpha);
+            double sinAlpha = Math.Sin(trueLongitude); double cosAlpha = Math.Cos(trueLongitude);
             double x = cosAlpha; double y = 0.91748 * sinAlpha; double r = 0.39778 * sinAlpha;
 
-            double num6 = Math.Sqrt(1.0 - r * r);
-            double num7 = 57.29577951308232 * Math.Atan(r / num6);
-            double num8 = 7.639437268410976 * Math.Atan(y / (cosAlpha + num6));
+            double cosDeclination = Math.Sqrt(1.0 - r * r);
+            double declination = 57.29577951308232 * Math.Atan(r / cosDeclination);
+            double rightAscension = 7.639437268410976 * Math.Atan(y / (cosAlpha + cosDeclination));
             // Right ascension in hours is kept in [0, 24).
-            if (num8 < 0.0) num8 += 24.0;
+            if (rightAscension < 0.0) rightAscension += 24.0;
 
             // Longitude is taken in radians and converted to degrees with the sign reversed;
             // latitude is used in radians directly.
-            double num9 = -longitude * 360.0 / TwoPI;
-            double num10 = (int)date_;
-            if (num10 > date_) { num10 -= 1; }
-            double num11 = (date_ - num10) * 24.0;
-            num2 = (num10 - 51544.5) / 36525.0;
-            double num12 = 6.697374558 + (1.0027379093 * num11) + ((((0.093104 - (6.2E-06 * num2)) * num2) + 8640184.812866) * num2) / 3600.0;
+            double longitudeWest = -longitude * 360.0 / TwoPI;
+            double dayStart = (int)modifiedJulianDay;
+            if (dayStart > modifiedJulianDay) { dayStart -= 1; }
+            double universalTime = (modifiedJulianDay - dayStart) * 24.0;
+            centuries = (dayStart - 51544.5) / 36525.0;
+            double greenwichSiderealTime = 6.697374558 + (1.0027379093 * universalTime) + ((((0.093104 - (6.2E-06 * centuries)) * centuries) + 8640184.812866) * centuries) / 3600.0;
             // Local hour angle from sidereal time, wrapped into [0, 24) through Fraction.
-            num10 = 24.0 * Fraction((num12 - num9 / 15.0) / 24.0);
-            num9 = 15.0 * (num10 - num8);
-            double cosType = Math.Cos(latitude);
-            double sinType = Math.Sin(latitude);
-            double cos1 = Math.Cos(num7 * TwoPI / 360.0);
-            double sin1 = Math.Sin(num7 * TwoPI / 360.0);
-            double cos2 = Math.Cos(num9 * TwoPI / 360.0);
-            double sin2 = Math.Sin(num9 * TwoPI / 360.0);
-            x = cos1 * sinType * cos2 - sin1 * cosType;
+            double localSiderealTime = 24.0 * Fraction((greenwichSiderealTime - longitudeWest / 15.0) / 24.0);
+            double hourAngle = 15.0 * (localSiderealTime - rightAscension);
+            double cosLatitude = Math.Cos(latitude);
+            double sinLatitude = Math.Sin(latitude);
+            double cos1 = Math.Cos(declination * TwoPI / 360.0);
+            double sin1 = Math.Sin(declination * TwoPI / 360.0);
+            double cos2 = Math.Cos(hourAngle * TwoPI / 360.0);
+            double sin2 = Math.Sin(hourAngle * TwoPI / 360.0);
+            x = cos1 * sinLatitude * cos2 - sin1 * cosLatitude;
             y = cos1 * sin2;
-            r = cos1 * cosType * cos2 + sin1 * sinType;
-            num6 = x * x + y * y;
+            r = cos1 * cosLatitude * cos2 + sin1 * sinLatitude;
+            double horizontalSquared = x * x + y * y;
 
-            double num15 = Math.Atan2(y, x);
-            if (num15 < 0.0) { num15 += TwoPI; }
+            double azimuth = Math.Atan2(y, x);
+            if (azimuth < 0.0) { azimuth += TwoPI; }
             // Azimuth is measured from the other side, so it is mirrored about π before the vector
             // is built.
-            num15 = PI - num15;
-            ang = Math.Atan2(r, Math.Sqrt(num6));
+            azimuth = PI - azimuth;
+            double altitude = Math.Atan2(r, Math.Sqrt(horizontalSquared));
             // Result is a unit vector with z as altitude; a negative z means the body is below the
             // horizon.
-            return new Vector3(-Math.Cos(ang) * Math.Sin(num15), Math.Cos(ang) * Math.Cos(num15), Math.Sin(ang)).Normalized();
+            return new Vector3(-Math.Cos(altitude) * Math.Sin(azimuth), Math.Cos(altitude) * Math.Cos(azimuth), Math.Sin(altitude)).Normalized();
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -654,72 +654,72 @@ namespace Cad.JalneRel
             // changed.
             int year = (date.Month <= 2) ? date.Year - 1 : date.Year;
             int month = (date.Month <= 2) ? date.Month + 12 : date.Month;
-            double date_ = 10000.0 * date.Year + 100.0 * date.Month + date.Day;
-            int num = (date_ <= 15821004.0) ? ((-2) + ((year + 4716) / 4) - 1179) : ((year / 400) - (year / 100) + (year / 4));
+            double dateNumber = 10000.0 * date.Year + 100.0 * date.Month + date.Day;
+            int leapDays = (dateNumber <= 15821004.0) ? ((-2) + ((year + 4716) / 4) - 1179) : ((year / 400) - (year / 100) + (year / 4));
 
-            date_ = 365.0 * year - 679004.0;
+            double modifiedJulianDay = 365.0 * year - 679004.0;
             double astroTime = ((date.Hour + (double)date.Minute / 60.0 + (double)date.Second / 3600.0) / 24.0);
-            date_ = date_ + num + (int)(30.6001 * (month + 1)) + date.Day + astroTime;
-            double num5 = (date_ - 51544.5) / 36525.0;
+            modifiedJulianDay = modifiedJulianDay + leapDays + (int)(30.6001 * (month + 1)) + date.Day + astroTime;
+            double centuries = (modifiedJulianDay - 51544.5) / 36525.0;
 
-            double num6 = Fraction(0.606433 + (1336.855225 * num5));
-            double num7 = TwoPI * Fraction(0.374897 + (1325.55241 * num5));
-            double num8 = TwoPI * Fraction(0.993133 + (99.997361 * num5));
-            double num9 = TwoPI * Fraction(0.827361 + (1236.853086 * num5));
-            double num10 = TwoPI * Fraction(0.259086 + (1342.227825 * num5));
-            double num11 = 22640.0 * Math.Sin(num7) - 4586.0 * Math.Sin(num7 - 2.0 * num9) + 2370.0 * Math.Sin(2.0 * num9) + 769.0 * Math.Sin(2.0 * num7)
-                - 668.0 * Math.Sin(num8) - 412.0 * Math.Sin(2.0 * num10) - 212.0 * Math.Sin(2.0 * num7 - 2.0 * num9) - 206.0 * Math.Sin(num7 + num8 - 2.0 * num9)
-                + 192.0 * Math.Sin(num7 + 2.0 * num9) - 165.0 * Math.Sin(num8 - 2.0 * num9) - 125.0 * Math.Sin(num9) - 110.0 * Math.Sin(num7 + num8)
-                + 148.0 * Math.Sin(num7 - num8) - 55.0 * Math.Sin(2.0 * num10 - 2.0 * num9);
+            double meanLongitude = Fraction(0.606433 + (1336.855225 * centuries));
+            double meanAnomaly = TwoPI * Fraction(0.374897 + (1325.55241 * centuries));
+            double meanAnomalySun = TwoPI * Fraction(0.993133 + (99.997361 * centuries));
+            double meanElongation = TwoPI * Fraction(0.827361 + (1236.853086 * centuries));
+            double argumentOfLatitude = TwoPI * Fraction(0.259086 + (1342.227825 * centuries));
+            double longitudePerturbation = 22640.0 * Math.Sin(meanAnomaly) - 4586.0 * Math.Sin(meanAnomaly - 2.0 * meanElongation) + 2370.0 * Math.Sin(2.0 * meanElongation) + 769.0 * Math.Sin(2.0 * meanAnomaly)
+                - 668.0 * Math.Sin(meanAnomalySun) - 412.0 * Math.Sin(2.0 * argumentOfLatitude) - 212.0 * Math.Sin(2.0 * meanAnomaly - 2.0 * meanElongation) - 206.0 * Math.Sin(meanAnomaly + meanAnomalySun - 2.0 * meanElongation)
+                + 192.0 * Math.Sin(meanAnomaly + 2.0 * meanElongation) - 165.0 * Math.Sin(meanAnomalySun - 2.0 * meanElongation) - 125.0 * Math.Sin(meanElongation) - 110.0 * Math.Sin(meanAnomaly + meanAnomalySun)
+                + 148.0 * Math.Sin(meanAnomaly - meanAnomalySun) - 55.0 * Math.Sin(2.0 * argumentOfLatitude - 2.0 * meanElongation);
 
-            double num12 = num10 + ((num11 + (412.0 * Math.Sin(2.0 * num10)) + (541.0 * Math.Sin(num8))) / 206264.8062);
-            double num13 = num10 - (2.0 * num9);
-            double num14 = -526.0 * Math.Sin(num13) + 44.0 * Math.Sin(num7 + num13) - 31.0 * Math.Sin(-num7 + num13) - 23.0 * Math.Sin(num8 + num13)
-                + 11.0 * Math.Sin(-num8 + num13) - 25.0 * Math.Sin(-2.0 * num7 + num10) + 21.0 * Math.Sin(-num7 + num10);
+            double latitudeArgument = argumentOfLatitude + ((longitudePerturbation + (412.0 * Math.Sin(2.0 * argumentOfLatitude)) + (541.0 * Math.Sin(meanAnomalySun))) / 206264.8062);
+            double elongationTerm = argumentOfLatitude - (2.0 * meanElongation);
+            double latitudePerturbation = -526.0 * Math.Sin(elongationTerm) + 44.0 * Math.Sin(meanAnomaly + elongationTerm) - 31.0 * Math.Sin(-meanAnomaly + elongationTerm) - 23.0 * Math.Sin(meanAnomalySun + elongationTerm)
+                + 11.0 * Math.Sin(-meanAnomalySun + elongationTerm) - 25.0 * Math.Sin(-2.0 * meanAnomaly + argumentOfLatitude) + 21.0 * Math.Sin(-meanAnomaly + argumentOfLatitude);
 
             // Ecliptic longitude of the moon, the base value in turns plus perturbations given in
             // arc seconds (1296000 per full turn).
-            double num18 = TwoPI * Fraction(num6 + (num11 / 1296000.0));
-            double num19 = ((18520.0 * Math.Sin(num12)) + num14) / 206264.8062;
+            double eclipticLongitude = TwoPI * Fraction(meanLongitude + (longitudePerturbation / 1296000.0));
+            double eclipticLatitude = ((18520.0 * Math.Sin(latitudeArgument)) + latitudePerturbation) / 206264.8062;
 
-            double latitudeMoon = Math.Cos(num19);
-            double X = latitudeMoon * Math.Cos(num18);
-            double y = latitudeMoon * Math.Sin(num18);
-            double z = Math.Sin(num19);
+            double cosEclipticLatitude = Math.Cos(eclipticLatitude);
+            double x = cosEclipticLatitude * Math.Cos(eclipticLongitude);
+            double y = cosEclipticLatitude * Math.Sin(eclipticLongitude);
+            double z = Math.Sin(eclipticLatitude);
 
             // Rotates from ecliptic to equatorial coordinates using the cosine and sine of the
             // obliquity, as in the sun calculation.
-            double num22 = 0.91748 * y - 0.39778 * z;
-            double num23 = 0.39778 * y + 0.91748 * z;
-            double num24 = Math.Sqrt(1.0 - num23 * num23);
-            double num25 = 57.29577951308232 * Math.Atan(num23 / num24);
-            double num26 = 7.639437268410976 * Math.Atan(num22 / (X + num24));
+            double equatorialY = 0.91748 * y - 0.39778 * z;
+            double sinDeclination = 0.39778 * y + 0.91748 * z;
+            double cosDeclination = Math.Sqrt(1.0 - sinDeclination * sinDeclination);
+            double declination = 57.29577951308232 * Math.Atan(sinDeclination / cosDeclination);
+            double rightAscension = 7.639437268410976 * Math.Atan(equatorialY / (x + cosDeclination));
 
-            if (num26 < 0.0) num26 += 24.0;
-            double num27 = -longitude * 360.0 / TwoPI;
-            double num28 = (int)date_;
+            if (rightAscension < 0.0) rightAscension += 24.0;
+            double longitudeWest = -longitude * 360.0 / TwoPI;
+            double dayStart = (int)modifiedJulianDay;
 
-            if (num28 > date_) num28 -= 1;
-            double num29 = (date_ - num28) * 24.0;
-            date_ = (num28 - 51544.5) / 36525.0;
-            double num30 = 6.697374558 + (1.0027379093 * num29) + ((((0.093104 - (6.2E-06 * date_)) * date_) + 8640184.812866) * date_) / 3600.0;
-            num28 = 24.0 * Fraction((num30 - (num27 / 15.0)) / 24.0);
-            num27 = 15.0 * (num28 - num26);
-            double num33 = Math.Cos(latitude);
-            double num34 = Math.Sin(latitude);
-            double num35 = Math.Cos((num25 * TwoPI) / 360.0);
-            double num36 = Math.Sin((num25 * TwoPI) / 360.0);
-            double num37 = Math.Cos((num27 * TwoPI) / 360.0);
-            double num38 = Math.Sin((num27 * TwoPI) / 360.0);
-            X = (num35 * num34 * num37) - (num36 * num33);
-            y = num35 * num38;
-            z = (num35 * num33 * num37) + (num36 * num34);
-            double num39 = X * X + y * y;
-            double num40 = Math.Atan2(y, X);
-            if (num40 < 0.0) { num40 += TwoPI; }
-            num40 = PI - num40;
-            double num41 = Math.Atan2(z, Math.Sqrt(num39));
-            return new Vector3(-Math.Cos(num41) * Math.Sin(num40), Math.Cos(num41) * Math.Cos(num40), Math.Sin(num41)).Normalized();
+            if (dayStart > modifiedJulianDay) dayStart -= 1;
+            double universalTime = (modifiedJulianDay - dayStart) * 24.0;
+            double dayStartCenturies = (dayStart - 51544.5) / 36525.0;
+            double greenwichSiderealTime = 6.697374558 + (1.0027379093 * universalTime) + ((((0.093104 - (6.2E-06 * dayStartCenturies)) * dayStartCenturies) + 8640184.812866) * dayStartCenturies) / 3600.0;
+            double localSiderealTime = 24.0 * Fraction((greenwichSiderealTime - (longitudeWest / 15.0)) / 24.0);
+            double hourAngle = 15.0 * (localSiderealTime - rightAscension);
+            double cosLatitude = Math.Cos(latitude);
+            double sinLatitude = Math.Sin(latitude);
+            double cosDecl = Math.Cos((declination * TwoPI) / 360.0);
+            double sinDecl = Math.Sin((declination * TwoPI) / 360.0);
+            double cosHourAngle = Math.Cos((hourAngle * TwoPI) / 360.0);
+            double sinHourAngle = Math.Sin((hourAngle * TwoPI) / 360.0);
+            x = (cosDecl * sinLatitude * cosHourAngle) - (sinDecl * cosLatitude);
+            y = cosDecl * sinHourAngle;
+            z = (cosDecl * cosLatitude * cosHourAngle) + (sinDecl * sinLatitude);
+            double horizontalSquared = x * x + y * y;
+            double azimuth = Math.Atan2(y, x);
+            if (azimuth < 0.0) { azimuth += TwoPI; }
+            azimuth = PI - azimuth;
+            double altitude = Math.Atan2(z, Math.Sqrt(horizontalSquared));
+            return new Vector3(-Math.Cos(altitude) * Math.Sin(azimuth), Math.Cos(altitude) * Math.Cos(azimuth), Math.Sin(altitude)).Normalized();
         }
 
         // Wandelt einen Textparameter in eine nummerische Angabe
