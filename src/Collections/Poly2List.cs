@@ -1251,7 +1251,7 @@ namespace Cad.JalneRel.Collections
 		public Poly2[] ToArray() {
 			Poly2[] copy = new Poly2[_data.Count];
 			// The new array holds exactly Count items and does not share storage with the list.
-			Array.Copy(_data.Items,(Array)copy,_data.Count);
+			Array.Copy(_data.Items,copy,_data.Count);
 			return copy;
 		}
 		/// <summary>

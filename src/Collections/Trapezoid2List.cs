@@ -36,7 +36,7 @@ namespace Cad.JalneRel.Collections
         {
             if (capacity < 0)
             {
-                throw new BaseArgumentOutOfRangeException("capacity", (object)capacity, "Argument cannot be negative.");
+                throw new BaseArgumentOutOfRangeException("capacity", capacity, "Argument cannot be negative.");
             }
             this._data = new ListStorage();
             this._data.Items = new Trapezoid2[capacity];
@@ -78,7 +78,7 @@ namespace Cad.JalneRel.Collections
                 // lost.
                 if (value < this._data.Count)
                 {
-                    throw new BaseArgumentOutOfRangeException("Capacity", (object)value, "Value cannot be less than Count.");
+                    throw new BaseArgumentOutOfRangeException("Capacity", value, "Value cannot be less than Count.");
                 }
                 this._data.SetCapacity(value);
             }
@@ -146,11 +146,11 @@ namespace Cad.JalneRel.Collections
             {
                 if (index < 0)
                 {
-                    throw new BaseArgumentOutOfRangeException("index", (object)index, "Argument cannot be negative.");
+                    throw new BaseArgumentOutOfRangeException("index", index, "Argument cannot be negative.");
                 }
                 if (index >= this._data.Count)
                 {
-                    throw new BaseArgumentOutOfRangeException("index", (object)index, "Argument must be less than Count.");
+                    throw new BaseArgumentOutOfRangeException("index", index, "Argument must be less than Count.");
                 }
                 return this._data.Items[index];
             }
@@ -158,11 +158,11 @@ namespace Cad.JalneRel.Collections
             {
                 if (index < 0)
                 {
-                    throw new BaseArgumentOutOfRangeException("index", (object)index, "Argument cannot be negative.");
+                    throw new BaseArgumentOutOfRangeException("index", index, "Argument cannot be negative.");
                 }
                 if (index >= this._data.Count)
                 {
-                    throw new BaseArgumentOutOfRangeException("index", (object)index, "Argument must be less than Count.");
+                    throw new BaseArgumentOutOfRangeException("index", index, "Argument must be less than Count.");
                 }
                 if (this._data.IsUnique)
                 {
@@ -176,7 +176,7 @@ namespace Cad.JalneRel.Collections
         {
             get
             {
-                return (object)this[index];
+                return this[index];
             }
             set
             {
@@ -192,7 +192,7 @@ namespace Cad.JalneRel.Collections
         {
             get
             {
-                return (object)this._data;
+                return this._data;
             }
         }
 
@@ -256,24 +256,24 @@ namespace Cad.JalneRel.Collections
         /// </summary>
         public int BinarySearch(Trapezoid2 value, IComparer comparer)
         {
-            return Array.BinarySearch((Array)this._data.Items, 0, this._data.Count, (object)value, comparer);
+            return Array.BinarySearch(this._data.Items, 0, this._data.Count, value, comparer);
         }
 
         public int BinarySearch(int index, int count, Trapezoid2 value, IComparer comparer)
         {
             if (index < 0)
             {
-                throw new BaseArgumentOutOfRangeException("index", (object)index, "Argument cannot be negative.");
+                throw new BaseArgumentOutOfRangeException("index", index, "Argument cannot be negative.");
             }
             if (count < 0)
             {
-                throw new BaseArgumentOutOfRangeException("count", (object)count, "Argument cannot be negative.");
+                throw new BaseArgumentOutOfRangeException("count", count, "Argument cannot be negative.");
             }
             if (index + count > this._data.Count)
             {
                 throw new BaseArgumentException("Arguments denote invalid range of elements.");
             }
-            return Array.BinarySearch((Array)this._data.Items, index, count, (object)value, comparer);
+            return Array.BinarySearch(this._data.Items, index, count, value, comparer);
         }
 
         public virtual void Clear()
@@ -283,7 +283,7 @@ namespace Cad.JalneRel.Collections
                 return;
             }
             // Clears only the used slots. The slots beyond Count are already null.
-            Array.Clear((Array)this._data.Items, 0, this._data.Count);
+            Array.Clear(this._data.Items, 0, this._data.Count);
             this._data.Count = 0;
         }
 
@@ -295,10 +295,10 @@ namespace Cad.JalneRel.Collections
         public virtual object Clone()
         {
             Trapezoid2List trapezoid2List = new Trapezoid2List(this._data.Count);
-            Array.Copy((Array)this._data.Items, 0, (Array)trapezoid2List._data.Items, 0, this._data.Count);
+            Array.Copy(this._data.Items, 0, trapezoid2List._data.Items, 0, this._data.Count);
             trapezoid2List._data.Count = this._data.Count;
             trapezoid2List._data.IsUnique = this._data.IsUnique;
-            return (object)trapezoid2List;
+            return trapezoid2List;
         }
 
         public bool Contains(Trapezoid2 value)
@@ -334,18 +334,18 @@ namespace Cad.JalneRel.Collections
 
         public void CopyTo(Trapezoid2[] array)
         {
-            ((ICollection)this).CopyTo((Array)array, 0);
+            ((ICollection)this).CopyTo(array, 0);
         }
 
         public void CopyTo(Trapezoid2[] array, int arrayIndex)
         {
-            ((ICollection)this).CopyTo((Array)array, arrayIndex);
+            ((ICollection)this).CopyTo(array, arrayIndex);
         }
 
         void ICollection.CopyTo(Array array, int arrayIndex)
         {
             this._data.CheckTargetArray(array, arrayIndex);
-            Array.Copy((Array)this._data.Items, 0, array, arrayIndex, this._data.Count);
+            Array.Copy(this._data.Items, 0, array, arrayIndex, this._data.Count);
         }
 
         public ITrapezoid2Enumerator GetEnumerator()
@@ -397,10 +397,10 @@ namespace Cad.JalneRel.Collections
             int count = this._data.Count;
             if (index < 0)
             {
-                throw new BaseArgumentOutOfRangeException("index", (object)index, "Argument cannot be negative.");
+                throw new BaseArgumentOutOfRangeException("index", index, "Argument cannot be negative.");
             }
             if (index > count)
-                throw new BaseArgumentOutOfRangeException("index", (object)index, "Argument cannot exceed Count.");
+                throw new BaseArgumentOutOfRangeException("index", index, "Argument cannot exceed Count.");
             if (this._data.IsUnique)
                 this.CheckUnique(value);
             if (count == this._data.Items.Length)
@@ -408,7 +408,7 @@ namespace Cad.JalneRel.Collections
             // Shifts the tail up by one to open the slot. When inserting at the end there is
             // nothing to move.
             if (index < count)
-                Array.Copy((Array)this._data.Items, index, (Array)this._data.Items, index + 1, count - index);
+                Array.Copy(this._data.Items, index, this._data.Items, index + 1, count - index);
             this._data.Items[index] = value;
             ++this._data.Count;
         }
@@ -449,11 +449,11 @@ namespace Cad.JalneRel.Collections
         {
             if (index < 0)
             {
-                throw new BaseArgumentOutOfRangeException("index", (object)index, "Argument cannot be negative.");
+                throw new BaseArgumentOutOfRangeException("index", index, "Argument cannot be negative.");
             }
             if (index >= this._data.Count)
             {
-                throw new BaseArgumentOutOfRangeException("index", (object)index, "Argument must be less than Count.");
+                throw new BaseArgumentOutOfRangeException("index", index, "Argument must be less than Count.");
             }
             // Count is decremented first, so it becomes the index of the last old item. That slot
             // is then cleared after the shift.
@@ -461,7 +461,7 @@ namespace Cad.JalneRel.Collections
             Trapezoid2[] items = this._data.Items;
             if (index < count)
             {
-                Array.Copy((Array)items, index + 1, (Array)items, index, count - index);
+                Array.Copy(items, index + 1, items, index, count - index);
             }
             items[count] = (Trapezoid2)null;
         }
@@ -470,11 +470,11 @@ namespace Cad.JalneRel.Collections
         {
             if (index < 0)
             {
-                throw new BaseArgumentOutOfRangeException("index", (object)index, "Argument cannot be negative.");
+                throw new BaseArgumentOutOfRangeException("index", index, "Argument cannot be negative.");
             }
             if (count < 0)
             {
-                throw new BaseArgumentOutOfRangeException("count", (object)count, "Argument cannot be negative.");
+                throw new BaseArgumentOutOfRangeException("count", count, "Argument cannot be negative.");
             }
             if (index + count > this._data.Count)
             {
@@ -489,9 +489,9 @@ namespace Cad.JalneRel.Collections
             this._data.Count -= count;
             if (index < this._data.Count)
             {
-                Array.Copy((Array)this._data.Items, index + count, (Array)this._data.Items, index, this._data.Count - index);
+                Array.Copy(this._data.Items, index + count, this._data.Items, index, this._data.Count - index);
             }
-            Array.Clear((Array)this._data.Items, this._data.Count, count);
+            Array.Clear(this._data.Items, this._data.Count, count);
         }
 
         public virtual void Reverse()
@@ -500,18 +500,18 @@ namespace Cad.JalneRel.Collections
             {
                 return;
             }
-            Array.Reverse((Array)this._data.Items, 0, this._data.Count);
+            Array.Reverse(this._data.Items, 0, this._data.Count);
         }
 
         public virtual void Reverse(int index, int count)
         {
             if (index < 0)
             {
-                throw new BaseArgumentOutOfRangeException("index", (object)index, "Argument cannot be negative.");
+                throw new BaseArgumentOutOfRangeException("index", index, "Argument cannot be negative.");
             }
             if (count < 0)
             {
-                throw new BaseArgumentOutOfRangeException("count", (object)count, "Argument cannot be negative.");
+                throw new BaseArgumentOutOfRangeException("count", count, "Argument cannot be negative.");
             }
             if (index + count > this._data.Count)
             {
@@ -521,7 +521,7 @@ namespace Cad.JalneRel.Collections
             {
                 return;
             }
-            Array.Reverse((Array)this._data.Items, index, count);
+            Array.Reverse(this._data.Items, index, count);
         }
 
         public virtual void Sort()
@@ -541,18 +541,18 @@ namespace Cad.JalneRel.Collections
             {
                 return;
             }
-            Array.Sort((Array)this._data.Items, 0, this._data.Count, comparer);
+            Array.Sort(this._data.Items, 0, this._data.Count, comparer);
         }
 
         public virtual void Sort(int index, int count, IComparer comparer)
         {
             if (index < 0)
             {
-                throw new BaseArgumentOutOfRangeException("index", (object)index, "Argument cannot be negative.");
+                throw new BaseArgumentOutOfRangeException("index", index, "Argument cannot be negative.");
             }
             if (count < 0)
             {
-                throw new BaseArgumentOutOfRangeException("count", (object)count, "Argument cannot be negative.");
+                throw new BaseArgumentOutOfRangeException("count", count, "Argument cannot be negative.");
             }
             if (index + count > this._data.Count)
             {
@@ -562,13 +562,13 @@ namespace Cad.JalneRel.Collections
             {
                 return;
             }
-            Array.Sort((Array)this._data.Items, index, count, comparer);
+            Array.Sort(this._data.Items, index, count, comparer);
         }
 
         public Trapezoid2[] ToArray()
         {
             Trapezoid2[] trapezoid2Array = new Trapezoid2[this._data.Count];
-            Array.Copy((Array)this._data.Items, (Array)trapezoid2Array, this._data.Count);
+            Array.Copy(this._data.Items, trapezoid2Array, this._data.Count);
             return trapezoid2Array;
         }
 
@@ -610,7 +610,7 @@ namespace Cad.JalneRel.Collections
             }
             // The Count update must come after the copy. Until then the new slots lie beyond Count
             // and are not visible.
-            Array.Copy((Array)array, 0, (Array)this._data.Items, this._data.Count, count);
+            Array.Copy(array, 0, this._data.Items, this._data.Count, count);
             this._data.Count += count;
         }
 
@@ -681,7 +681,7 @@ namespace Cad.JalneRel.Collections
                 }
                 if (arrayIndex < 0)
                 {
-                    throw new BaseArgumentOutOfRangeException("arrayIndex", (object)arrayIndex, "Argument cannot be negative.");
+                    throw new BaseArgumentOutOfRangeException("arrayIndex", arrayIndex, "Argument cannot be negative.");
                 }
                 // This check also rejects arrayIndex equal to the length when the list is not
                 // empty, since there would be no room to copy into.
@@ -726,7 +726,7 @@ namespace Cad.JalneRel.Collections
                     Trapezoid2[] trapezoid2Array = new Trapezoid2[capacity];
                     // Only the first Count slots are copied. The new array must be at least Count
                     // long, which the Capacity setter checks before calling here.
-                    Array.Copy((Array)this.Items, (Array)trapezoid2Array, this.Count);
+                    Array.Copy(this.Items, trapezoid2Array, this.Count);
                     this.Items = trapezoid2Array;
                 }
             }
@@ -768,7 +768,7 @@ namespace Cad.JalneRel.Collections
             {
                 get
                 {
-                    return (object)this.Current;
+                    return this.Current;
                 }
             }
 
@@ -885,7 +885,7 @@ namespace Cad.JalneRel.Collections
             /// </summary>
             public override object Clone()
             {
-                return (object)new ReadOnlyTrapezoid2List(((Trapezoid2List)base.Clone())._data);
+                return new ReadOnlyTrapezoid2List(((Trapezoid2List)base.Clone())._data);
             }
 
             public override void Insert(int index, Trapezoid2 value)
