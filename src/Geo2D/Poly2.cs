@@ -1799,7 +1799,7 @@ namespace Cad.JalneRel.Geo2D
 				Vector2 intersection = new Vector2();
 
 				points.Clear();
-				if (shallowCopy.Closed) // [#4105] Works only for source closed loops.
+				if (shallowCopy.Closed) // Works only for source closed loops.
 				{
 					for (int i = 0; i < count; i++)
 					{

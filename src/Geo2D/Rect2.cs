@@ -628,8 +628,8 @@ namespace Cad.JalneRel.Geo2D
             {
                 Vector2 compairee = thisPoly.Points[i];
 
-                // Only corners of this rectangle lying on the other one are counted, edges
-                // included. Exactly two such corners are required.
+                // Only corners of this rectangle that are also corners of the other one are
+                // counted. Exactly two such corners, a shared edge, are required.
                 if (otherPoly.IsPointOfPoly(compairee, true))
                 {
                     tmp.Add(compairee);

@@ -36,7 +36,7 @@ namespace Cad.JalneRel.Geo3D {
       this.r1 = 0.0;
       this.r2 = 0.0;
       this.phi = 0.0;
-      // Unlike Circle3, the shared unitZ vector is stored here without a copy.
+      // unitZ is a new vector on each access, so unlike Circle3 it is stored without a copy.
       this.normal = Vector3.unitZ;
     }
 
