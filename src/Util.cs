@@ -583,8 +583,8 @@ namespace Cad.JalneRel
         }
         //Solar Calculation
 
-        [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        public static Vector3 GetSunDirection(DateTime date, double longitude, double latitude)
+        // Modified Julian day of the date and time, for the sun and moon directions.
+        private static double ModifiedJulianDay(DateTime date)
         {
             // January and February are counted as months 13 and 14 of the previous year, as
             // required by the 30.6001·(month + 1) day count below.
@@ -596,9 +596,55 @@ namespace Cad.JalneRel
 
             double modifiedJulianDay = 365.0 * year - 679004.0;
             double astroTime = ((date.Hour + (double)date.Minute / 60.0 + (double)date.Second / 3600.0) / 24.0);
-            // Julian centuries since the epoch 51544.5 in modified Julian days; the date's time
-            // fields are used as they stand.
-            modifiedJulianDay = modifiedJulianDay + leapDays + (int)(30.6001 * (month + 1)) + date.Day + astroTime;
+            // The date's time fields are used as they stand.
+            return modifiedJulianDay + leapDays + (int)(30.6001 * (month + 1)) + date.Day + astroTime;
+        }
+
+        // Direction to a body at the given right ascension (hours) and declination (degrees), seen
+        // at the given time from the given longitude and latitude.
+        private static Vector3 HorizontalDirection(double modifiedJulianDay, double rightAscension, double declination, double longitude, double latitude)
+        {
+            // Right ascension in hours is kept in [0, 24).
+            if (rightAscension < 0.0) rightAscension += 24.0;
+
+            // Longitude is taken in radians and converted to degrees with the sign reversed;
+            // latitude is used in radians directly.
+            double longitudeWest = -longitude * 360.0 / TwoPI;
+            double dayStart = (int)modifiedJulianDay;
+            if (dayStart > modifiedJulianDay) { dayStart -= 1; }
+            double universalTime = (modifiedJulianDay - dayStart) * 24.0;
+            double centuries = (dayStart - 51544.5) / 36525.0;
+            double greenwichSiderealTime = 6.697374558 + (1.0027379093 * universalTime) + ((((0.093104 - (6.2E-06 * centuries)) * centuries) + 8640184.812866) * centuries) / 3600.0;
+            // Local hour angle from sidereal time, wrapped into [0, 24) through Fraction.
+            double localSiderealTime = 24.0 * Fraction((greenwichSiderealTime - longitudeWest / 15.0) / 24.0);
+            double hourAngle = 15.0 * (localSiderealTime - rightAscension);
+            double cosLatitude = Math.Cos(latitude);
+            double sinLatitude = Math.Sin(latitude);
+            double cos1 = Math.Cos(declination * TwoPI / 360.0);
+            double sin1 = Math.Sin(declination * TwoPI / 360.0);
+            double cos2 = Math.Cos(hourAngle * TwoPI / 360.0);
+            double sin2 = Math.Sin(hourAngle * TwoPI / 360.0);
+            double x = cos1 * sinLatitude * cos2 - sin1 * cosLatitude;
+            double y = cos1 * sin2;
+            double z = cos1 * cosLatitude * cos2 + sin1 * sinLatitude;
+            double horizontalSquared = x * x + y * y;
+
+            double azimuth = Math.Atan2(y, x);
+            if (azimuth < 0.0) { azimuth += TwoPI; }
+            // Azimuth is measured from the other side, so it is mirrored about π before the vector
+            // is built.
+            azimuth = PI - azimuth;
+            double altitude = Math.Atan2(z, Math.Sqrt(horizontalSquared));
+            // Result is a unit vector with z as altitude; a negative z means the body is below the
+            // horizon.
+            return new Vector3(-Math.Cos(altitude) * Math.Sin(azimuth), Math.Cos(altitude) * Math.Cos(azimuth), Math.Sin(altitude)).Normalized();
+        }
+
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        public static Vector3 GetSunDirection(DateTime date, double longitude, double latitude)
+        {
+            double modifiedJulianDay = ModifiedJulianDay(date);
+            // Julian centuries since the epoch 51544.5 in modified Julian days.
             double centuries = (modifiedJulianDay - 51544.5) / 36525.0;
 
             double meanAnomaly = TwoPI * Fraction(0.993133 + (99.997361 * centuries)); // mean anomaly
@@ -611,55 +657,14 @@ namespace Cad.JalneRel
             double cosDeclination = Math.Sqrt(1.0 - r * r);
             double declination = 57.29577951308232 * Math.Atan(r / cosDeclination);
             double rightAscension = 7.639437268410976 * Math.Atan(y / (cosAlpha + cosDeclination));
-            // Right ascension in hours is kept in [0, 24).
-            if (rightAscension < 0.0) rightAscension += 24.0;
 
-            // Longitude is taken in radians and converted to degrees with the sign reversed;
-            // latitude is used in radians directly.
-            double longitudeWest = -longitude * 360.0 / TwoPI;
-            double dayStart = (int)modifiedJulianDay;
-            if (dayStart > modifiedJulianDay) { dayStart -= 1; }
-            double universalTime = (modifiedJulianDay - dayStart) * 24.0;
-            centuries = (dayStart - 51544.5) / 36525.0;
-            double greenwichSiderealTime = 6.697374558 + (1.0027379093 * universalTime) + ((((0.093104 - (6.2E-06 * centuries)) * centuries) + 8640184.812866) * centuries) / 3600.0;
-            // Local hour angle from sidereal time, wrapped into [0, 24) through Fraction.
-            double localSiderealTime = 24.0 * Fraction((greenwichSiderealTime - longitudeWest / 15.0) / 24.0);
-            double hourAngle = 15.0 * (localSiderealTime - rightAscension);
-            double cosLatitude = Math.Cos(latitude);
-            double sinLatitude = Math.Sin(latitude);
-            double cos1 = Math.Cos(declination * TwoPI / 360.0);
-            double sin1 = Math.Sin(declination * TwoPI / 360.0);
-            double cos2 = Math.Cos(hourAngle * TwoPI / 360.0);
-            double sin2 = Math.Sin(hourAngle * TwoPI / 360.0);
-            x = cos1 * sinLatitude * cos2 - sin1 * cosLatitude;
-            y = cos1 * sin2;
-            r = cos1 * cosLatitude * cos2 + sin1 * sinLatitude;
-            double horizontalSquared = x * x + y * y;
-
-            double azimuth = Math.Atan2(y, x);
-            if (azimuth < 0.0) { azimuth += TwoPI; }
-            // Azimuth is measured from the other side, so it is mirrored about π before the vector
-            // is built.
-            azimuth = PI - azimuth;
-            double altitude = Math.Atan2(r, Math.Sqrt(horizontalSquared));
-            // Result is a unit vector with z as altitude; a negative z means the body is below the
-            // horizon.
-            return new Vector3(-Math.Cos(altitude) * Math.Sin(azimuth), Math.Cos(altitude) * Math.Cos(azimuth), Math.Sin(altitude)).Normalized();
+            return HorizontalDirection(modifiedJulianDay, rightAscension, declination, longitude, latitude);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public static Vector3 GetMoonDirection(DateTime date, double longitude, double latitude)
         {
-            // Same calendar preparation as in GetSunDirection; both must stay in step if either is
-            // changed.
-            int year = (date.Month <= 2) ? date.Year - 1 : date.Year;
-            int month = (date.Month <= 2) ? date.Month + 12 : date.Month;
-            double dateNumber = 10000.0 * date.Year + 100.0 * date.Month + date.Day;
-            int leapDays = (dateNumber <= 15821004.0) ? ((-2) + ((year + 4716) / 4) - 1179) : ((year / 400) - (year / 100) + (year / 4));
-
-            double modifiedJulianDay = 365.0 * year - 679004.0;
-            double astroTime = ((date.Hour + (double)date.Minute / 60.0 + (double)date.Second / 3600.0) / 24.0);
-            modifiedJulianDay = modifiedJulianDay + leapDays + (int)(30.6001 * (month + 1)) + date.Day + astroTime;
+            double modifiedJulianDay = ModifiedJulianDay(date);
             double centuries = (modifiedJulianDay - 51544.5) / 36525.0;
 
             double meanLongitude = Fraction(0.606433 + (1336.855225 * centuries));
@@ -695,31 +700,7 @@ namespace Cad.JalneRel
             double declination = 57.29577951308232 * Math.Atan(sinDeclination / cosDeclination);
             double rightAscension = 7.639437268410976 * Math.Atan(equatorialY / (x + cosDeclination));
 
-            if (rightAscension < 0.0) rightAscension += 24.0;
-            double longitudeWest = -longitude * 360.0 / TwoPI;
-            double dayStart = (int)modifiedJulianDay;
-
-            if (dayStart > modifiedJulianDay) dayStart -= 1;
-            double universalTime = (modifiedJulianDay - dayStart) * 24.0;
-            double dayStartCenturies = (dayStart - 51544.5) / 36525.0;
-            double greenwichSiderealTime = 6.697374558 + (1.0027379093 * universalTime) + ((((0.093104 - (6.2E-06 * dayStartCenturies)) * dayStartCenturies) + 8640184.812866) * dayStartCenturies) / 3600.0;
-            double localSiderealTime = 24.0 * Fraction((greenwichSiderealTime - (longitudeWest / 15.0)) / 24.0);
-            double hourAngle = 15.0 * (localSiderealTime - rightAscension);
-            double cosLatitude = Math.Cos(latitude);
-            double sinLatitude = Math.Sin(latitude);
-            double cosDecl = Math.Cos((declination * TwoPI) / 360.0);
-            double sinDecl = Math.Sin((declination * TwoPI) / 360.0);
-            double cosHourAngle = Math.Cos((hourAngle * TwoPI) / 360.0);
-            double sinHourAngle = Math.Sin((hourAngle * TwoPI) / 360.0);
-            x = (cosDecl * sinLatitude * cosHourAngle) - (sinDecl * cosLatitude);
-            y = cosDecl * sinHourAngle;
-            z = (cosDecl * cosLatitude * cosHourAngle) + (sinDecl * sinLatitude);
-            double horizontalSquared = x * x + y * y;
-            double azimuth = Math.Atan2(y, x);
-            if (azimuth < 0.0) { azimuth += TwoPI; }
-            azimuth = PI - azimuth;
-            double altitude = Math.Atan2(z, Math.Sqrt(horizontalSquared));
-            return new Vector3(-Math.Cos(altitude) * Math.Sin(azimuth), Math.Cos(altitude) * Math.Cos(azimuth), Math.Sin(altitude)).Normalized();
+            return HorizontalDirection(modifiedJulianDay, rightAscension, declination, longitude, latitude);
         }
 
         // Wandelt einen Textparameter in eine nummerische Angabe
