@@ -713,13 +713,9 @@ namespace Cad.JalneRel.Geo3D
 		{
 			Plane plane = new Plane(planeNormal, p1);
 			Matrix4 inverseMatrix = plane.CreateInverseMatrix();
-			// Copies of p1 and p2 are transformed, so the caller's vectors keep their world
+			// Transformed copies of p1 and p2 are used, so the caller's vectors keep their world
 			// coordinates.
-			p1 = p1.Clone() as Vector3;
-			p2 = p2.Clone() as Vector3;
-			p1.Transform(inverseMatrix);
-			p2.Transform(inverseMatrix);
-			Poly3 polyResult = CreateShapeRectangular(p1, p2);
+			Poly3 polyResult = CreateShapeRectangular(p1.Transformed(inverseMatrix), p2.Transformed(inverseMatrix));
 			// The rectangle is built in plane space and then carried back to world space with the
 			// inverse of the inverse matrix.
 			polyResult.Transform(inverseMatrix.Inverse());
@@ -1077,10 +1073,10 @@ namespace Cad.JalneRel.Geo3D
 				// a closed polygon. At the free ends of an open polyline the offset end points are
 				// used as they are, without trimming.
 				if (index > 0 || closed)
-					edgePrevious = GetEdge((index + EdgeCount - 1) % EdgeCount);
+					edgePrevious = GetEdge(Util.NormalizeIndex(index - 1, EdgeCount));
 				Line3 edgeTemp = GetEdge(index);
 				if (index < EdgeCount - 1 || closed)
-					edgeNext = GetEdge((index + 1) % EdgeCount);
+					edgeNext = GetEdge(Util.NormalizeIndex(index + 1, EdgeCount));
 				else
 					edgeNext = null;
 				Line3 line1Mod = edgeTemp.CreateParallelEx(xy, plane);
