@@ -207,12 +207,12 @@ namespace Cad.JalneRel.Collections
 		{
 			int c = _data.Count;
 			BBox2List list = new BBox2List(c);
-			BBox2[] a0 = _data.Items;
-			BBox2[] a1 = list._data.Items;
+			BBox2[] sourceItems = _data.Items;
+			BBox2[] copyItems = list._data.Items;
 			for (int i = 0; i < c; i++)
 			{
-				if (a0[i] != null)
-					a1[i] = (BBox2)a0[i].Clone();
+				if (sourceItems[i] != null)
+					copyItems[i] = (BBox2)sourceItems[i].Clone();
 			}
 			list._data.Count = c;
 			return list;

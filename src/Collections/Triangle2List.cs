@@ -150,10 +150,10 @@ namespace Cad.JalneRel.Collections
         {
             get 
             {
-                double as0=0;
+                double area=0;
                 foreach(Geo2D.Triangle2 t in this)
-                    as0+=t.Area;
-                return as0;
+                    area+=t.Area;
+                return area;
             }
         }
 
