@@ -600,10 +600,13 @@ namespace Cad.JalneRel
             return modifiedJulianDay + leapDays + (int)(30.6001 * (month + 1)) + date.Day + astroTime;
         }
 
-        // Direction to a body at the given right ascension (hours) and declination (degrees), seen
-        // at the given time from the given longitude and latitude.
-        private static Vector3 HorizontalDirection(double modifiedJulianDay, double rightAscension, double declination, double longitude, double latitude)
+        // Direction to a body at the given equatorial unit vector, seen at the given time from the
+        // given longitude and latitude.
+        private static Vector3 HorizontalDirection(double modifiedJulianDay, double equatorialX, double equatorialY, double sinDeclination, double longitude, double latitude)
         {
+            double cosDeclination = Math.Sqrt(1.0 - sinDeclination * sinDeclination);
+            double declination = 57.29577951308232 * Math.Atan(sinDeclination / cosDeclination);
+            double rightAscension = 7.639437268410976 * Math.Atan(equatorialY / (equatorialX + cosDeclination));
             // Right ascension in hours is kept in [0, 24).
             if (rightAscension < 0.0) rightAscension += 24.0;
 
@@ -652,13 +655,8 @@ namespace Cad.JalneRel
             double trueLongitude = TwoPI * Fraction(0.7859453 + (meanAnomaly / TwoPI) + ((6191.2 * centuries) + equationOfCenter) / 1296000.0); // true longitude
 
             double sinAlpha = Math.Sin(trueLongitude); double cosAlpha = Math.Cos(trueLongitude);
-            double x = cosAlpha; double y = 0.91748 * sinAlpha; double r = 0.39778 * sinAlpha;
 
-            double cosDeclination = Math.Sqrt(1.0 - r * r);
-            double declination = 57.29577951308232 * Math.Atan(r / cosDeclination);
-            double rightAscension = 7.639437268410976 * Math.Atan(y / (cosAlpha + cosDeclination));
-
-            return HorizontalDirection(modifiedJulianDay, rightAscension, declination, longitude, latitude);
+            return HorizontalDirection(modifiedJulianDay, cosAlpha, 0.91748 * sinAlpha, 0.39778 * sinAlpha, longitude, latitude);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -694,13 +692,7 @@ namespace Cad.JalneRel
 
             // Rotates from ecliptic to equatorial coordinates using the cosine and sine of the
             // obliquity, as in the sun calculation.
-            double equatorialY = 0.91748 * y - 0.39778 * z;
-            double sinDeclination = 0.39778 * y + 0.91748 * z;
-            double cosDeclination = Math.Sqrt(1.0 - sinDeclination * sinDeclination);
-            double declination = 57.29577951308232 * Math.Atan(sinDeclination / cosDeclination);
-            double rightAscension = 7.639437268410976 * Math.Atan(equatorialY / (x + cosDeclination));
-
-            return HorizontalDirection(modifiedJulianDay, rightAscension, declination, longitude, latitude);
+            return HorizontalDirection(modifiedJulianDay, x, 0.91748 * y - 0.39778 * z, 0.39778 * y + 0.91748 * z, longitude, latitude);
         }
 
         // Wandelt einen Textparameter in eine nummerische Angabe
