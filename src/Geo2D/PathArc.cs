@@ -224,7 +224,7 @@ namespace Cad.JalneRel.Geo2D
     else if (circle != null)
     {
       // Unequal factors cannot keep a circle round, so it is turned into an axis-aligned ellipse
-      // and the scale factors are not applied to it in that branch.
+      // with the scaled radii.
       if (Util.NearEqual(sx, sy))
       {
         circle.Radius *= sx;
@@ -234,8 +234,8 @@ namespace Cad.JalneRel.Geo2D
         ellipse =
           new Ellipse2(
           circle.Center,
-          circle.Radius,
-          circle.Radius,
+          circle.Radius * sx,
+          circle.Radius * sy,
           0.0);
         circle = null;
       }

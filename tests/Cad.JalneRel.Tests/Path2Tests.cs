@@ -141,6 +141,12 @@ namespace Cad.JalneRel.Tests
 			level.ScaleTo(6, 4);
 			Assert.True(level.GetCurrentPosition().NearEqual(new Vector2(6, 0), 1e-9));
 
+			// A half circle of radius 1 fitted to 2 x 2 becomes half an ellipse twice as wide.
+			Path2 half = new Path2(new Vector2(0, 0));
+			half.AddArc(1.0, -Math.PI / 2.0, Math.PI);
+			half.ScaleTo(2, 2);
+			Assert.True(half.GetBBox().max.NearEqual(new Vector2(2, 2), 1e-9));
+
 			// Validate removes the needless middle point (1,0) of a polygon element.
 			Path2 path = new Path2();
 			Poly2 poly = new Poly2(new Vector2List { new Vector2(0, 0), new Vector2(1, 0), new Vector2(2, 0), new Vector2(2, 1) }, false);
