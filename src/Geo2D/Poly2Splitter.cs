@@ -114,10 +114,11 @@ namespace Cad.JalneRel.Geo2D
         {
             if (FindSplitPoint(contour))
             {
+                int countBefore = newPolys.Count;
                 bool hasResolvedContour = SplitAtPoint(contour, newPolys);
-                // The last two entries are taken as the new pair. If SplitAtPoint dropped a piece
-                // as invalid or too small, an older entry is split again.
-                if (hasResolvedContour && newPolys.Count >= 2)
+                // The last two entries are taken as the new pair only when SplitAtPoint added two;
+                // a piece dropped as invalid or too small leaves the other one as it is.
+                if (hasResolvedContour && newPolys.Count - countBefore == 2)
                 {
                     //This means that two new polygons have arised
                     Poly2 first = newPolys[newPolys.Count-1];

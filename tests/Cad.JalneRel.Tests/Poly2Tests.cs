@@ -263,6 +263,12 @@ namespace Cad.JalneRel.Tests
 			Assert.Equal(3, three.Count);
 			Assert.Equal(20.0, three[0].Area + three[1].Area + three[2].Area, 10);
 
+			// A square on a spur along the bottom edge, beside a notched part: the spur's cut keeps
+			// only the square, and the notched part is split once, so no piece comes twice.
+			Poly2List spur = Poly2Splitter.Split(Poly(true, 4, 0, 2, 0, 2, 2, 0, 2, 0, 0, 10, 0, 10, 4, 9, 4, 8, 0, 7, 4, 5, 4));
+			Assert.Equal(3, spur.Count);
+			Assert.Equal(22.0, spur[0].Area + spur[1].Area + spur[2].Area, 10);
+
 			// A simple polygon is not split; the list form replaces split polygons by their parts.
 			Poly2 square = Poly(true, 0, 0, 4, 0, 4, 4, 0, 4);
 			Assert.Null(Poly2Splitter.Split(square));
