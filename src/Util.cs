@@ -449,17 +449,17 @@ namespace Cad.JalneRel
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public static double RoundUp(double number)
         {
-            // Truncation towards zero means negatives also step up by one, e.g. −2.5 → −2 + 1 =
-            // −1.
+            // Truncation towards zero already rounds negatives up, e.g. −2.5 → −2, so only
+            // positives step up by one.
             double result = Round((int)number, 0);
-            return NearEqual(result, number) ? result : result + 1;
+            return NearEqual(result, number) || number < 0 ? result : result + 1;
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public static float RoundUp(float number)
         {
             float result = RoundF((int)number);
-            return NearEqual(result, number) ? result : result + 1;
+            return NearEqual(result, number) || number < 0 ? result : result + 1;
         }
 
         // Liefert eine Zufallszahl im angegebenen Intervall zurück

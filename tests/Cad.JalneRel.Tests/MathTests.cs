@@ -88,6 +88,8 @@ namespace Cad.JalneRel.Tests
 			Assert.True(Util.NearEqual(1.0, 1.0 + 1e-9));
 			Assert.False(Util.NearEqual(1.0, 1.0001));
 			Assert.Equal(5, Util.Clamp(9, 0, 5));
+			Assert.Equal(3.0, Util.RoundUp(2.5));
+			Assert.Equal(-2.0, Util.RoundUp(-2.5));
 			Vector3 normal = Util.CalculateBasicFaceNormal(new Vector3(0, 0, 0), new Vector3(1, 0, 0), new Vector3(0, 1, 0));
 			Assert.True(normal.NearEqual(new Vector3(0, 0, 1)));
 
