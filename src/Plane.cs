@@ -136,6 +136,30 @@ namespace Cad.JalneRel
 		}
 
 		/// <summary>
+		/// The unit direction in the plane at the given angle from the x-axis of the plane's own
+		/// frame (see CreateInverseMatrix), in world coordinates.
+		/// </summary>
+		public Vector3 GetDirection(double angle)
+		{
+			Matrix4 toWorld = new Matrix4();
+			toWorld.InitNormalRotated(Util.AxisType.ZAxis, normal);
+			Vector3 direction = new Vector3(Math.Cos(angle), Math.Sin(angle), 0.0);
+			direction.TransformDirection(toWorld);
+			return direction;
+		}
+
+		/// <summary>
+		/// The angle of a world direction from the x-axis of the plane's own frame, seen along the
+		/// normal; GetDirection turns it back.
+		/// </summary>
+		public double GetAngle(Vector3 direction)
+		{
+			Vector3 local = new Vector3(direction);
+			local.TransformDirection(CreateInverseMatrix());
+			return Math.Atan2(local.y, local.x);
+		}
+
+		/// <summary>
 		/// Intersects the (endless) line through line.p1 and line.p2 with the plane. LambdaA is the
 		/// parameter on the line (0 at p1, 1 at p2); LambdaB is 0 as the plane has no parameter. A
 		/// line parallel to the plane, or of zero length, gives no intersection.

@@ -88,8 +88,16 @@ namespace Cad.JalneRel.Geo3D {
     /// </summary>
     /// <param name="matrix">An affine transformation matrix.</param>
     public void Transform(Matrix4 matrix) {
-      // Only the center is mapped; radius and normal are left as they are.
+      // Two directions at right angles in the circle's plane are mapped too; they give the new
+      // normal, and the radius grows with them.
+      Plane plane = new Plane(this.normal, this.center);
+      Vector3 u = plane.GetDirection(0.0);
+      Vector3 v = plane.GetDirection(Util.HalfPI);
+      u.TransformDirection(matrix);
+      v.TransformDirection(matrix);
       this.center.Transform(matrix);
+      this.normal.CopyValuesFrom(u.CrossProduct(v).Normalized());
+      this.radius *= u.Length;
     }
 
     #endregion

@@ -130,8 +130,17 @@ namespace Cad.JalneRel.Geo3D {
     /// </summary>
     /// <param name="mat">An affine transformation matrix.</param>
     public void Transform(Matrix4 mat) {
-      // Only the center is mapped; radii, angle and normal are left as they are.
+      // The directions of both radii are mapped too; they give the new normal, radii and angle.
+      Plane plane = new Plane(this.normal, this.center);
+      Vector3 u = plane.GetDirection(this.phi);
+      Vector3 v = plane.GetDirection(this.phi + Util.HalfPI);
+      u.TransformDirection(mat);
+      v.TransformDirection(mat);
       this.center.Transform(mat);
+      this.normal.CopyValuesFrom(u.CrossProduct(v).Normalized());
+      this.r1 *= u.Length;
+      this.r2 *= v.Length;
+      this.phi = new Plane(this.normal, this.center).GetAngle(u);
     }
 
     #endregion
@@ -166,12 +175,15 @@ namespace Cad.JalneRel.Geo3D {
       double sin = Util.Sin(angle);
       double cos = Util.Cos(angle);
 
+      // The direction of the x radius turns too, and phi follows it in the turned plane.
+      Vector3 u = new Plane(this.normal, this.center).GetDirection(this.phi);
+      u.Rotate(new Vector3(0.0, 0.0, 0.0), axis, sin, cos);
       this.center.Rotate(center, axis, sin, cos);
-      // The normal is rotated only when it is not near-equal to the axis; phi is never changed by
-      // rotation.
+      // The normal is rotated only when it is not near-equal to the axis.
       if(!this.normal.NearEqual(axis)) {
         this.normal.Rotate(new Vector3(0.0, 0.0, 0.0), axis, sin, cos);
       }
+      this.phi = new Plane(this.normal, this.center).GetAngle(u);
     }
 
     /// <summary>

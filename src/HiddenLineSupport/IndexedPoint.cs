@@ -1141,7 +1141,7 @@ namespace Cad.JalneRel.Geo3D
     /// <summary>
     /// An elliptical arc with radii rX and rY and in-plane rotation angle, lying in the plane
     /// through center with the given normal. The start and sweep angles are cached and derived from
-    /// the points; Transform, Translate and Rotate do not recompute them.
+    /// the points; Transform and Rotate turn the rotation angle with the points, so they still hold.
     /// </summary>
     [Serializable]
     public class Arc3 : Cad.JalneRel.IGeo3D, ITransformable, System.ICloneable, System.Runtime.Serialization.ISerializable
@@ -1202,10 +1202,10 @@ namespace Cad.JalneRel.Geo3D
         public Arc3(Vector3 center, double r1, double r2, Vector3 p1, Vector3 p2, Vector3 normal, double phi)
             : this(center, r1, r2, p1, p2, normal)
         {
-            // The angle is set only after the base constructor has already worked out the start
-            // and sweep angles with angle still 0. Those cached angles therefore do not reflect
-            // phi.
+            // The base constructor worked out the start and sweep angles with angle still 0, so
+            // they are worked out again with phi.
             this.angle = phi;
+            CalculateAngles();
         }
 
         public Arc3(Vector3 center, double r1, double r2, double startAngle, double endAngle, Vector3 normal, double angle)
@@ -1278,9 +1278,20 @@ namespace Cad.JalneRel.Geo3D
 
         public void Transform(Matrix4 matrix)
         {
+            // The directions of both radii are mapped too; they give the new normal, radii and
+            // angle.
+            Plane plane = new Plane(this.normal, this.center);
+            Vector3 u = plane.GetDirection(this.angle);
+            Vector3 v = plane.GetDirection(this.angle + Util.HalfPI);
+            u.TransformDirection(matrix);
+            v.TransformDirection(matrix);
             this.center.Transform(matrix);
             this.startPoint.Transform(matrix);
             this.endPoint.Transform(matrix);
+            this.normal.CopyValuesFrom(u.CrossProduct(v).Normalized());
+            this.rX *= u.Length;
+            this.rY *= v.Length;
+            this.angle = new Plane(this.normal, this.center).GetAngle(u);
         }
 
         public BBox3 GetBBox()
@@ -1307,6 +1318,10 @@ namespace Cad.JalneRel.Geo3D
         {
             double s = Util.Sin(angle);
             double c = Util.Cos(angle);
+            // The direction of the x radius turns too, and the arc's angle follows it in the
+            // turned plane.
+            Vector3 u = new Plane(this.normal, this.center).GetDirection(this.angle);
+            u.Rotate(new Vector3(0.0, 0.0, 0.0), axis, s, c);
             this.center.Rotate(center, axis, s, c);
             this.startPoint.Rotate(center, axis, s, c);
             this.endPoint.Rotate(center, axis, s, c);
@@ -1317,6 +1332,7 @@ namespace Cad.JalneRel.Geo3D
                 this.normal.Rotate(new Vector3(0.0, 0.0, 0.0), axis, s, c);
                 this.normal.Normalize();
             }
+            this.angle = new Plane(this.normal, this.center).GetAngle(u);
         }
 
         public void CopyValuesTo(IGeo3D destination)

@@ -213,6 +213,58 @@ namespace Cad.JalneRel.Tests
 			Assert.True(new Circle3(center, 2, normal).UserValidation(Circle3.defaultUserValidationFlags, false));
 		}
 
+		// The curve's points after its own transform are its old points moved by the matrix.
+		private static void AssertMoved(Poly3 before, Matrix4 matrix, Poly3 after)
+		{
+			before.Transform(matrix);
+			Assert.Equal(before.PointCount, after.PointCount);
+			for (int i = 0; i < before.PointCount; i++)
+				Assert.True(before.Points[i].NearEqual(after.Points[i], 1e-9), "point " + i);
+		}
+
+		[Fact]
+		public void CurvesTurnAndGrowWithTheirTransform()
+		{
+			// A quarter turn about z, one about x, then twice the size: the xy-plane turns onto xz.
+			Matrix4 quarter = new Matrix4();
+			quarter.InitZRotated(Util.HalfPI);
+			Matrix4 turn = new Matrix4();
+			turn.InitXRotated(Util.HalfPI);
+			Matrix4 matrix = new Matrix4();
+			matrix.InitZRotated(Util.HalfPI);
+			matrix.PostConcat(turn);
+			Matrix4 twice = new Matrix4();
+			twice.InitScaled(2, 2, 2);
+			matrix.PostConcat(twice);
+			Circle3 circle = new Circle3(new Vector3(1, 0, 0), 1, new Vector3(0, 0, 1));
+			circle.Transform(matrix);
+			Assert.True(circle.Normal.NearEqual(new Vector3(0, -1, 0), 1e-12));
+			Assert.Equal(2.0, circle.Radius, 12);
+
+			// A turned ellipse keeps its shape under the matrix and under a turn about its normal.
+			Ellipse3 ellipse = new Ellipse3(new Vector3(1, 0, 0), 2, 1, new Vector3(0, 0, 1), 0.3);
+			Poly3 before = ellipse.Discretize(8);
+			ellipse.Transform(matrix);
+			AssertMoved(before, matrix, ellipse.Discretize(8));
+			ellipse = new Ellipse3(new Vector3(1, 0, 0), 2, 1, new Vector3(0, 0, 1), 0.3);
+			before = ellipse.Discretize(8);
+			ellipse.Rotate(new Vector3(0, 0, 0), new Vector3(0, 0, 1), Util.HalfPI);
+			AssertMoved(before, quarter, ellipse.Discretize(8));
+
+			// An arc of an ellipse standing upright (angle 90 degrees) starts at its parameter 0,
+			// and keeps its shape under the matrix and under a turn about its normal.
+			Arc3 arc = new Arc3(new Vector3(1, 0, 0), 2, 1, new Vector3(1, 2, 0), new Vector3(0, 0, 0), new Vector3(0, 0, 1), Util.HalfPI);
+			Assert.Equal(0.0, arc.StartAngle, 9);
+			Assert.Equal(Util.HalfPI, arc.SweepAngle, 9);
+			before = arc.Discretize(false, 4);
+			arc.Transform(matrix);
+			AssertMoved(before, matrix, arc.Discretize(false, 4));
+			arc = new Arc3(new Vector3(1, 0, 0), 2, 1, new Vector3(1, 2, 0), new Vector3(0, 0, 0), new Vector3(0, 0, 1), Util.HalfPI);
+			before = arc.Discretize(false, 4);
+			arc.Rotate(new Vector3(0, 0, 0), new Vector3(0, 0, 1), Util.HalfPI);
+			AssertMoved(before, quarter, arc.Discretize(false, 4));
+		}
+
 		[Fact]
 		public void DissectionPiecesKeepTheirAreasWhenPlacedIn3D()
 		{
