@@ -130,17 +130,25 @@ namespace Cad.JalneRel.Geo3D {
     /// </summary>
     /// <param name="mat">An affine transformation matrix.</param>
     public void Transform(Matrix4 mat) {
-      // The directions of both radii are mapped too; they give the new normal, radii and angle.
-      Plane plane = new Plane(this.normal, this.center);
-      Vector3 u = plane.GetDirection(this.phi);
-      Vector3 v = plane.GetDirection(this.phi + Util.HalfPI);
+      TransformAxes(mat, this.center, this.normal, ref this.r1, ref this.r2, ref this.phi);
+      this.center.Transform(mat);
+    }
+
+    /// <summary>
+    /// Maps the directions of both radii of an ellipse in the plane through center; they give the
+    /// new normal (changed in place), radii and rotation angle. Arc3 maps its ellipse the same way.
+    /// </summary>
+    internal static void TransformAxes(Matrix4 mat, Vector3 center, Vector3 normal,
+      ref double radiusX, ref double radiusY, ref double angle) {
+      Plane plane = new Plane(normal, center);
+      Vector3 u = plane.GetDirection(angle);
+      Vector3 v = plane.GetDirection(angle + Util.HalfPI);
       u.TransformDirection(mat);
       v.TransformDirection(mat);
-      this.center.Transform(mat);
-      this.normal.CopyValuesFrom(u.CrossProduct(v).Normalized());
-      this.r1 *= u.Length;
-      this.r2 *= v.Length;
-      this.phi = new Plane(this.normal, this.center).GetAngle(u);
+      normal.CopyValuesFrom(u.CrossProduct(v).Normalized());
+      radiusX *= u.Length;
+      radiusY *= v.Length;
+      angle = new Plane(normal, center).GetAngle(u);
     }
 
     #endregion

@@ -1278,20 +1278,10 @@ namespace Cad.JalneRel.Geo3D
 
         public void Transform(Matrix4 matrix)
         {
-            // The directions of both radii are mapped too; they give the new normal, radii and
-            // angle.
-            Plane plane = new Plane(this.normal, this.center);
-            Vector3 u = plane.GetDirection(this.angle);
-            Vector3 v = plane.GetDirection(this.angle + Util.HalfPI);
-            u.TransformDirection(matrix);
-            v.TransformDirection(matrix);
+            Ellipse3.TransformAxes(matrix, this.center, this.normal, ref this.rX, ref this.rY, ref this.angle);
             this.center.Transform(matrix);
             this.startPoint.Transform(matrix);
             this.endPoint.Transform(matrix);
-            this.normal.CopyValuesFrom(u.CrossProduct(v).Normalized());
-            this.rX *= u.Length;
-            this.rY *= v.Length;
-            this.angle = new Plane(this.normal, this.center).GetAngle(u);
         }
 
         public BBox3 GetBBox()
