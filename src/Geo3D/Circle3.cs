@@ -88,16 +88,12 @@ namespace Cad.JalneRel.Geo3D {
     /// </summary>
     /// <param name="matrix">An affine transformation matrix.</param>
     public void Transform(Matrix4 matrix) {
-      // Two directions at right angles in the circle's plane are mapped too; they give the new
-      // normal, and the radius grows with them.
-      Plane plane = new Plane(this.normal, this.center);
-      Vector3 u = plane.GetDirection(0.0);
-      Vector3 v = plane.GetDirection(Util.HalfPI);
-      u.TransformDirection(matrix);
-      v.TransformDirection(matrix);
+      // The circle's plane is mapped as an ellipse's is; the radius grows with the direction at
+      // angle 0, and the second radius and the angle are not kept.
+      double radiusY = this.radius;
+      double angle = 0.0;
+      Ellipse3.TransformAxes(matrix, this.center, this.normal, ref this.radius, ref radiusY, ref angle);
       this.center.Transform(matrix);
-      this.normal.CopyValuesFrom(u.CrossProduct(v).Normalized());
-      this.radius *= u.Length;
     }
 
     #endregion

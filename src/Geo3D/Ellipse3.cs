@@ -136,7 +136,7 @@ namespace Cad.JalneRel.Geo3D {
 
     /// <summary>
     /// Maps the directions of both radii of an ellipse in the plane through center; they give the
-    /// new normal (changed in place), radii and rotation angle. Arc3 maps its ellipse the same way.
+    /// new normal (changed in place), radii and rotation angle. Arc3 and Circle3 map theirs the same way.
     /// </summary>
     internal static void TransformAxes(Matrix4 mat, Vector3 center, Vector3 normal,
       ref double radiusX, ref double radiusY, ref double angle) {
